@@ -371,7 +371,7 @@ public class AIRobot : AIPlayer
             {
                 for (int i = 0; i < makeUnitNums; i++)
                 {
-                    Vector3 spawnP = FormationComp.tacticalFormation.SpawnPosition();
+                    Vector3 spawnP = FormationComp.tacticalFormation.SpawnPosition(0.0f);
                     // Spawn height follows the robot, because the formation spawn point may sit at
                     // a different y.
                     spawnP.y = this.Location.y;
