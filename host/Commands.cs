@@ -56,6 +56,11 @@ public class Commands
     {
         Vector2[] pts = new Vector2[(w.Length - 1) / 2];
         for (int i = 0; i < pts.Length; ++i) pts[i] = new Vector2(Num(w[1 + 2 * i]), Num(w[2 + 2 * i]));
+        Drag(pts);
+    }
+
+    public static void Drag(Vector2[] pts)
+    {
         EasyTouch.RaiseDragStart(pts[0]);
         EasyTouch.RaiseDrag(pts[0]);
         for (int i = 1; i < pts.Length; ++i)

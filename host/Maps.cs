@@ -28,7 +28,7 @@ public static class Maps
         }
         Barracks(map, new[] { new Vector3(0f, 0f, -6f), new Vector3(0f, 0f, 6f) }, new[] { new Vector3(-6f, 0f, 0f) }, new[] { new Vector3(6f, 0f, 0f) });
         Spring(map, new Vector3(-5f, 0.5f, 5f), true);
-        Neutral(map, new Vector3(5f, 0.5f, -5f));
+        Neutral(map, new Vector3(0f, 0.5f, 0f));
         Trees(map, points);
     }
 

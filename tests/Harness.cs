@@ -79,12 +79,7 @@ public abstract class Harness : IDisposable
 
     protected static void Tap(Vector3 world) { EasyTouch.RaiseSimpleTap(Screen(world)); }
 
-    protected static void Drag(params Vector3[] world)
-    {
-        EasyTouch.RaiseDragStart(Screen(world[0]));
-        foreach (Vector3 w in world) EasyTouch.RaiseDrag(Screen(w));
-        EasyTouch.RaiseDragEnd(Screen(world[world.Length - 1]));
-    }
+    protected static void Drag(params Vector3[] world) { Commands.Drag(world.Select(w => Screen(w)).ToArray()); }
 
     protected void NoErrors() { Assert.Empty(EngineHost.Errors); }
 }
