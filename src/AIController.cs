@@ -336,10 +336,12 @@
 				tacticalTeam.RemoveAgent(aThis.transform);
 
 				AAgent aKiller = thisKiller as AAgent;
-				doAgent_Died(aThis, aKiller);
+				// The killer is rewarded while the victim still has its controller, whose level
+				// scales a hero's drop.
 				if (null != aKiller && null != aKiller.Controller) {
 					aKiller.Controller.NotifyKilledAgent(aKiller, aThis);
 				}
+				doAgent_Died(aThis, aKiller);
 
 				// A normal team loses when its hero dies; a neutral team loses only when no
 				// members remain.

@@ -122,7 +122,7 @@ public class ASoldier : AAgent {
                 else {
                     this.currentShield = 0f;
                     // Shield 3 against 5 damage: shield becomes 0 and 3 is reduced.
-                    dmgReduction = -leftover;
+                    dmgReduction = baseDamage + leftover;
                 }
             }
             else if(0 < this.CurrentArmor) {

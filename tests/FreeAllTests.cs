@@ -78,3 +78,154 @@ public class FreeAllTests : Harness
         NoErrors();
     }
 }
+
+public class FreeAllCombatTests : Harness
+{
+    static AINeutral Camp { get { return Object.FindObjectOfType<AINeutral>(); } }
+
+    static IEnumerable<ATargetable> Members(AIController c)
+    {
+        return c.TeamGroup.TeamAgents.Select(a => (ATargetable)a.Instigator);
+    }
+
+    [Fact]
+    public void SoldiersFindEnemiesInRangeChaseAimAndShootProjectilesThatHurt()
+    {
+        Play(Scenes.FreeAll);
+        Tap(Camp.Location);
+        bool sawProjectile = false, hurt = false;
+        for (int i = 0; i < 60 && !hurt; ++i)
+        {
+            Run(0.25f);
+            sawProjectile |= Object.FindObjectsOfType<Projectile>().Any(p => p.Instigator is AAgent && ((AAgent)p.Instigator).Controller == Player);
+            hurt = Members(Camp).Any(u => u.Health < u.MaxHealth) || Camp.TeamAgentCount < 2;
+        }
+        Assert.True(sawProjectile, "no projectile of the player's flew");
+        Assert.True(hurt, "the camp took no damage");
+        NoErrors();
+    }
+}
+
+public class FreeAllRoundTests : Harness
+{
+    static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
+
+    static AAgent Hero(AIController c) { return Units(c).First(u => u.IsHero); }
+
+    static AIRobot Robot { get { return Object.FindObjectsOfType<AIRobot>().First(r => 0 < r.TeamAgentCount); } }
+
+    [Fact]
+    public void DamagePassesShieldAndArmourShowsOnTheBarAndTheHerosDeathEndsTheSquadAndFollow()
+    {
+        Play(Scenes.FreeAll);
+        AAgent marine = Units(Player).First(u => !u.IsHero);
+        marine.TakeDamage(10, null, Vector3.zero, Vector3.zero);
+        Assert.Equal(91, marine.Health);
+        marine.TakeDamage(10, null, Vector3.zero, Vector3.zero);
+        Assert.Equal(82, marine.Health);
+        Slider bar = marine.GetComponentInChildren<Slider>();
+        Assert.Equal(82f, bar.value);
+        Assert.Equal(Color.green, bar.GetComponentInChildren<Image>().color);
+        marine.TakeDamage(50, null, Vector3.zero, Vector3.zero);
+        Assert.Equal(Color.red, bar.GetComponentInChildren<Image>().color);
+
+        Hero(Player).TakeDamage(10000, Hero(Robot).gameObject, Vector3.zero, Vector3.zero);
+        Assert.Equal(0, Player.TeamAgentCount);
+        Run(1f);
+        Camera cam = Camera.main;
+        Assert.False(cam.GetComponent<SmoothFollow2D>().enabled);
+        Assert.True(cam.GetComponent<Grayscale>().enabled);
+        Assert.True(cam.orthographicSize > 7f);
+        NoErrors();
+    }
+
+    [Fact]
+    public void KillsGiveExperienceAndScoreAndLevelsRiseByTheTable()
+    {
+        Play(Scenes.FreeAll);
+        AAgent killer = Hero(Player);
+        AIRobot robot = Robot;
+        Units(robot).First(u => !u.IsHero).TakeDamage(10000, killer.gameObject, Vector3.zero, Vector3.zero);
+        Assert.Equal("10", Text("HUDScore", "Score"));
+        Assert.Equal(1f / 5f, Object.FindObjectOfType<HUDLevelRegions>().GetComponentInChildren<Slider>().value, 3);
+
+        int exper = 1 + 5 * robot.CurrentLevel + (robot.TeamAgentCount - 1), level = 1;
+        for (int need = 5; exper >= need; need += 3) { exper -= need; level++; }
+        Hero(robot).TakeDamage(10000, killer.gameObject, Vector3.zero, Vector3.zero);
+        Assert.Equal(level, Player.CurrentLevel);
+        Assert.Equal("LV: " + level, Text("HUDLevel", "Level"));
+        Assert.Equal(exper, Player.UpgradeComp.CurrentExper);
+        NoErrors();
+    }
+
+    [Fact]
+    public void EachLevelGainedOffersThreeCardsAPickAppliesItAndEveryFifthLevelGivesTroops()
+    {
+        Play(Scenes.FreeAll);
+        Player.UpgradeComp.AddExprs(5f);
+        Assert.Equal(2, Player.CurrentLevel);
+        Run(0.5f);
+        Assert.True(Shown("HUDResearch"));
+        int[] offered = (int[])Player.ReasearchComp.Modifier.AllUplvlMap.Clone();
+        for (int i = 0; i < 3; ++i)
+        {
+            Assert.True(Shown("Card" + i));
+            string icon = Singleton<TReasearch_DataTable>.Instance.PropsTable[offered[i]].ICON;
+            Assert.Equal(icon, Text("Card" + i, "Icon"));
+        }
+        float before = Player.ReasearchComp.Value((EREASEARCH_UPGRADE)offered[0]);
+        Click("Card0");
+        Assert.True(Player.ReasearchComp.Value((EREASEARCH_UPGRADE)offered[0]) > before);
+        Run(1.5f);
+        Assert.False(Shown("HUDResearch"));
+
+        Player.UpgradeComp.AddLevels(3);
+        Assert.Equal(10, Player.ReasearchComp.TroopsUpperLimit);
+        Run(0.1f);
+        Assert.Equal("5 / 10", Text("HUDLevel", "Troops"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void KeyOneGivesThePlayerFiveLevels()
+    {
+        Play(Scenes.FreeAll);
+        EngineHost.PressKey(KeyCode.Alpha1);
+        EngineHost.Step();
+        Assert.Equal(6, Player.CurrentLevel);
+        Assert.Equal("LV: 6", Text("HUDLevel", "Level"));
+    }
+
+    [Fact]
+    public void GameOverShowsScoreKillsRecordAndStarsAndItsButtonsReplayGoHomeAndRate()
+    {
+        Play(Scenes.FreeAll);
+        Units(Robot).First(u => !u.IsHero).TakeDamage(10000, Hero(Player).gameObject, Vector3.zero, Vector3.zero);
+        Player.ScoreComp.AddScore(6490);
+        Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Run(1f);
+        Assert.True(Shown("PanelOver"));
+        Assert.Equal("6500", Text("PanelOver", "Score"));
+        Assert.Equal("1", Text("PanelOver", "Killed"));
+        Assert.True(Shown("NewRecord") && Shown("Star1") && Shown("Star2") && !Shown("Star3"));
+        Assert.Equal(2, PlayerPrefs.GetInt(Scenes.FreeAll + "_Stars"));
+        Assert.Equal(6500, PlayerPrefs.GetInt(Scenes.FreeAll + "_BestScore"));
+
+        Click("BtnRating");
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.privifen.shooter", Log.ToString());
+        Click("BtnReplay");
+        Run(1f);
+        Assert.False(Shown("PanelOver"));
+        Assert.Equal(5, Player.TeamAgentCount);
+        Assert.Equal("0", Text("HUDScore", "Score"));
+
+        Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Run(1f);
+        Assert.False(Shown("NewRecord"));
+        Click("BtnHome");
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Equal("MenuScene", EngineHost.ActiveScene);
+        NoErrors();
+    }
+}
