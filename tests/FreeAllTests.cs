@@ -94,9 +94,9 @@ public class FreeAllCombatTests : Harness
         Play(Scenes.FreeAll);
         Tap(Camp.Location);
         bool sawProjectile = false, hurt = false;
-        for (int i = 0; i < 60 && !hurt; ++i)
+        for (int i = 0; i < 750 && !(hurt && sawProjectile); ++i)
         {
-            Run(0.25f);
+            EngineHost.Step();
             sawProjectile |= Object.FindObjectsOfType<Projectile>().Any(p => p.Instigator is AAgent && ((AAgent)p.Instigator).Controller == Player);
             hurt = Members(Camp).Any(u => u.Health < u.MaxHealth) || Camp.TeamAgentCount < 2;
         }

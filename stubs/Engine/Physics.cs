@@ -86,13 +86,15 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 
         public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
         {
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
+
+        internal static void Reset() { ignored.Clear(); touching.Clear(); }
 
         public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains((a, b)); }
 
@@ -129,7 +131,8 @@ namespace UnityEngine
             }
 
             List<Collider> live = Live();
-            var now = new HashSet<(Collider, Collider)>();
+            // Kept in discovery order, so that the messages go out in the same order every run.
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; ++i)
                 for (int j = i + 1; j < live.Count; ++j)
                 {
@@ -143,8 +146,10 @@ namespace UnityEngine
                 }
             var before = touching;
             touching = now;
-            foreach (var p in now.Where(p => !before.Contains(p)).ToList()) Notify("OnTriggerEnter", p.Item1, p.Item2);
-            foreach (var p in before.Where(p => !now.Contains(p)).ToList())
+            var nowSet = new HashSet<(Collider, Collider)>(now);
+            var beforeSet = new HashSet<(Collider, Collider)>(before);
+            foreach (var p in now.Where(p => !beforeSet.Contains(p)).ToList()) Notify("OnTriggerEnter", p.Item1, p.Item2);
+            foreach (var p in before.Where(p => !nowSet.Contains(p)).ToList())
                 if (p.Item1.Live && p.Item2.Live) Notify("OnTriggerExit", p.Item1, p.Item2);
         }
 
