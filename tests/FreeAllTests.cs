@@ -229,3 +229,96 @@ public class FreeAllRoundTests : Harness
         NoErrors();
     }
 }
+
+public class FreeAllMapTests : Harness
+{
+    static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
+
+    static bool RunUntil(float seconds, System.Func<bool> done)
+    {
+        for (float t = 0f; t < seconds; t += 0.1f)
+        {
+            if (done()) return true;
+            Run(0.1f);
+        }
+        return done();
+    }
+
+    [Fact]
+    public void AHeroCapturesItsSpawnPointABarrackThatRecruitsAndASpringThatHeals()
+    {
+        Play(Scenes.FreeAll);
+        SpawnPoint home = Object.FindObjectsOfType<SpawnPoint>().OrderBy(sp => (sp.GetSpawnPos() - Player.Location).Size2D()).First();
+        Assert.True(RunUntil(4f, () => 1 == home.TeamID));
+        Player.UpgradeComp.AddLevels(5);
+
+        ABarrack barrack = Object.FindObjectsOfType<ABarrack>().OrderBy(b => (b.transform.position - Player.Location).Size2D()).First();
+        Vector3 at = barrack.transform.position;
+        Tap(new Vector3(at.x, 0.5f, at.z));
+        Assert.True(RunUntil(25f, () => 5 < Player.TeamAgentCount), "no recruits; squad at " + Player.Location);
+
+        AAgent marine = Units(Player).First(u => !u.IsHero);
+        marine.TakeDamage(40, null, Vector3.zero, Vector3.zero);
+        int wounded = marine.Health;
+        AStream spring = Object.FindObjectOfType<AStream>();
+        Tap(spring.transform.position);
+        Assert.True(RunUntil(25f, () => !marine.IsAlive || marine.Health > wounded), "not healed");
+        NoErrors();
+    }
+
+    [Fact]
+    public void TombstonesAreRevivedByTheGodMedicsHealAndPowerRegenerates()
+    {
+        Play(Scenes.FreeAll);
+        Player.UpgradeComp.AddLevels(5);
+        for (int i = 0; i < 3; ++i) Player.ReasearchComp.ModifyReasearch(EREASEARCH_UPGRADE.TOMBSTONE_CHANCE);
+        Player.AddSoldier(Prefabs.GOD);
+        Player.AddSoldier(Prefabs.MEDIC);
+        Assert.Equal(7, Player.TeamAgentCount);
+
+        Units(Player).First(u => u is AST_Marine && !u.IsHero).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Assert.Equal(6, Player.TeamAgentCount);
+        DroppedPickup_TombStone tomb = Object.FindObjectOfType<DroppedPickup_TombStone>();
+        Assert.Equal(1, tomb.TeamID);
+        Assert.True(RunUntil(10f, () => 7 == Player.TeamAgentCount), "not revived");
+        Assert.True(tomb.HasHidden);
+
+        AST_God god = Units(Player).OfType<AST_God>().First();
+        int spent = god.Power;
+        Assert.True(spent < god.MaxPower);
+        Assert.True(RunUntil(5f, () => god.Power > spent), "power does not regenerate");
+
+        AST_Medic medic = Units(Player).OfType<AST_Medic>().First();
+        int total = Units(Player).Sum(u => u.Health);
+        Assert.True(RunUntil(5f, () => Units(Player).Sum(u => u.Health) > total), "not healed");
+        Assert.True(medic.Power < medic.MaxPower);
+        NoErrors();
+    }
+
+    [Fact]
+    public void RobotsSpawnLevelledPickResearchTourTheBarracksAndRespawnAndCampsComeBackStronger()
+    {
+        Play(Scenes.FreeAll);
+        AIRobot[] robots = Object.FindObjectsOfType<AIRobot>();
+        Assert.Equal(4, robots.Length);
+        AIRobot strong = robots.OrderByDescending(r => r.CurrentLevel).First();
+        Assert.True(strong.CurrentLevel > 1);
+        Assert.Contains(System.Enum.GetValues(typeof(EREASEARCH_UPGRADE)).Cast<EREASEARCH_UPGRADE>(), e => 0f < strong.ReasearchComp.Value(e) && e != EREASEARCH_UPGRADE.CAPTIVE_CHANCE && e != EREASEARCH_UPGRADE.CAPTIVE_CHANCEx2 && e != EREASEARCH_UPGRADE.TOMBSTONE_CHANCE);
+        Dictionary<AIRobot, Vector3> start = robots.ToDictionary(r => r, r => r.Location);
+        Run(16f);
+        Assert.Contains(robots, r => (r.Location - start[r]).Size2D() > 3f);
+
+        AIRobot victim = robots.First(r => 0 < r.TeamAgentCount);
+        Units(victim).First(u => u.IsHero).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Assert.Equal(0, victim.TeamAgentCount);
+        Assert.True(RunUntil(6f, () => 0 < victim.TeamAgentCount), "the robot did not respawn");
+
+        AINeutral camp = Object.FindObjectOfType<AINeutral>();
+        Vector3[] bounds = ((Vector3[])typeof(AINeutral).GetField("AllMaxMins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(camp));
+        float oldMax = bounds[0].y;
+        while (0 < camp.TeamAgentCount) Units(camp)[0].TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Assert.True(RunUntil(20f, () => 0 < camp.TeamAgentCount), "the camp did not come back");
+        Assert.True(bounds[0].y > oldMax);
+        NoErrors();
+    }
+}
