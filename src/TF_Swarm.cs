@@ -38,9 +38,25 @@ public class TF_Swarm : TacticalFormation
 	
 	protected override void OnTacticalGroup_AddAgent(TacticalAgent aAgent, int index)
 	{
+		// A random spot within the radius, tried again while it lands within 0.6 of another.
+		Vector3 offset = Vector3.zero;
+		for (int attempt = 0; attempt < maxPlacementAttempts; ++attempt)
+		{
+			Vector2 r = Random.insideUnitCircle * radius;
+			offset.Set(r.x, 0f, r.y);
+			if (!destinationOffset.Exists(o => (o - offset).magnitude < 0.6f))
+			{
+				break;
+			}
+		}
+		destinationOffset.Insert(Mathf.Min(index, destinationOffset.Count), offset);
 	}
 	
 	protected override void OnTacticalGroup_RemoveAgent(TacticalAgent aAgent, int index)
 	{
+		if (index < destinationOffset.Count)
+		{
+			destinationOffset.RemoveAt(index);
+		}
 	}
 }
