@@ -36,7 +36,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false, Vector3.zero, Quaternion.identity); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Instantiate(original, null, true, position, rotation);
@@ -45,7 +44,6 @@ namespace UnityEngine
         {
             return Instantiate(original, parent, true, position, rotation);
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false, Vector3.zero, Quaternion.identity); }
 
         static T Instantiate<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -84,8 +82,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None }
-
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -122,7 +118,6 @@ namespace UnityEngine
             if (was && !activeInHierarchy) Runtime.Deactivate(this);
             else if (!was && activeInHierarchy) Runtime.Activate(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
@@ -134,7 +129,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed); }
-        public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -174,7 +168,6 @@ namespace UnityEngine
         public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObjectRef.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
@@ -199,7 +192,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObjectRef.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -216,8 +208,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
     public class CustomYieldInstruction : IEnumerator
     {
         public virtual bool keepWaiting { get { return false; } }
@@ -230,12 +220,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -257,12 +241,10 @@ namespace UnityEngine
             Runtime.Step(co);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines) co.done = true;
             coroutines.Clear();
         }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

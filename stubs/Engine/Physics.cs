@@ -54,21 +54,12 @@ namespace UnityEngine
         public override Vector3 ClosestPoint(Vector3 p) { return bounds.ClosestPoint(p); }
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity;
-        public float mass = 1f;
         public float drag = 5f;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            velocity += mode == ForceMode.VelocityChange ? force : force / mass * (mode == ForceMode.Force ? Time.fixedDeltaTime : 1f);
-        }
         /// <summary>An impulse away from the explosion that falls off linearly to nothing at radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f)
         {
@@ -78,7 +69,7 @@ namespace UnityEngine
             if (explosionRadius > 0f && dist > explosionRadius) return;
             float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
             Vector3 dir = (d + Vector3.up * upwardsModifier).normalized;
-            velocity += dir * (explosionForce * falloff / mass * Time.fixedDeltaTime);
+            velocity += dir * (explosionForce * falloff * Time.fixedDeltaTime);
         }
     }
 

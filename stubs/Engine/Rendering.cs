@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -42,18 +41,16 @@ namespace UnityEngine
         public Color color = Color.white;
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
-        public Vector2 GetTextureOffset(string name) { Vector2 o; return offsets.TryGetValue(name, out o) ? o : Vector2.zero; }
     }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         Material instance;
-        public Material sharedMaterial;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material material
         {
-            get { return instance ?? (instance = new Material { color = sharedMaterial != null ? sharedMaterial.color : Color.white }); }
+            get { return instance ?? (instance = new Material()); }
             set { instance = value; }
         }
     }
@@ -68,20 +65,16 @@ namespace UnityEngine
     {
         /// <summary>Two positions, as a new LineRenderer has in Unity.</summary>
         readonly List<Vector3> points = new List<Vector3> { Vector3.zero, new Vector3(0f, 0f, 1f) };
-        public float startWidth = 0.1f, endWidth = 0.1f;
         public int numPositions
         {
             get { return points.Count; }
             set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
         }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class TrailRenderer : Renderer
     {
-        public float time = 0.2f;
-        public void Clear() { }
     }
 
     public class ParticleSystem : Component
@@ -95,14 +88,12 @@ namespace UnityEngine
     {
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
     }
 
     public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1f;
         public AudioClip lastPlayed { get; private set; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastPlayed = clip; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
@@ -112,6 +103,5 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }

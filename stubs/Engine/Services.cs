@@ -12,8 +12,6 @@ namespace UnityEngine
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     public static class Time
     {
@@ -24,7 +22,6 @@ namespace UnityEngine
         public static float time { get { return now; } }
         public static float deltaTime { get { return delta; } }
         public static int frameCount { get { return frames; } }
-        public static float realtimeSinceStartup { get { return now; } }
         internal static void Advance()
         {
             delta = fixedDeltaTime * timeScale;
@@ -46,7 +43,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { EngineHost.Output.WriteLine(message); }
-        public static void LogWarning(object message) { EngineHost.Output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { EngineHost.Output.WriteLine("Error: " + message); }
     }
 
@@ -119,25 +115,17 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v; int i;
             return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue;
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v; float f;
-            return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
-        }
         public static string GetString(string key, string defaultValue = "")
         {
             string v;
             return Values.TryGetValue(key, out v) ? v : defaultValue;
         }
-        public static void DeleteAll() { Values.Clear(); if (File.Exists(FilePath)) File.Delete(FilePath); }
-        public static void Save() { }
     }
 
     public class TextAsset : Object
@@ -148,7 +136,6 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(data); } }
     }
 
-    public class Texture : Object { }
     public class Sprite : Object { }
 
     /// <summary>Reads the Resources folder copied beside the program.</summary>
@@ -157,7 +144,6 @@ namespace UnityEngine
         static readonly string[] images = { ".png", ".jpg", ".jpeg", ".tga", ".psd" };
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);

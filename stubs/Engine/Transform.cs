@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Transform: hierarchy and local/world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
@@ -18,12 +17,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-        public Transform Find(string n)
-        {
-            foreach (Transform c in children) if (c.gameObject.name == n) return c;
-            return null;
-        }
 
         public bool IsChildOf(Transform p)
         {
@@ -48,8 +41,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentRef == null ? m_LocalScale : Vector3.Scale(parentRef.lossyScale, m_LocalScale); } }
 
         public Vector3 position
@@ -73,7 +64,6 @@ namespace UnityEngine
             return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public void Translate(Vector3 t, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? TransformDirection(t) : t;
@@ -84,6 +74,5 @@ namespace UnityEngine
             if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }
-        public void LookAt(Vector3 p) { forward = p - position; }
     }
 }

@@ -5,23 +5,14 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg); }
-    }
 }
 
 namespace UnityEngine.UI
@@ -38,7 +29,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         Sprite m_Override;
-        public float fillAmount = 1f;
         public Sprite overrideSprite { get { return m_Override ?? sprite; } set { m_Override = value; } }
     }
 
@@ -67,10 +57,9 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue = 0f;
         public float maxValue = 1f;
         [SerializeField] float m_Value;
-        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, 0f, maxValue); } }
     }
 
     public class InputField : Selectable
