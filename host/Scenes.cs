@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 using static Build;
 
 /// <summary>
