@@ -86,7 +86,7 @@ public class Commands
         else f.text = text;
     }
 
-    /// <summary>The screen as text: UI texts, panels, buttons, controllers and units.</summary>
+    /// <summary>The screen as text: UI texts, images the game set, panels, buttons, controllers and units.</summary>
     public void Show()
     {
         output.WriteLine(string.Format(CultureInfo.InvariantCulture, "== {0} at {1:F2}s (frame {2})", EngineHost.ActiveScene, Time.time, Time.frameCount));
@@ -104,6 +104,10 @@ public class Commands
         foreach (Text t in Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.GetComponentInParent<Button>() == null && t.GetComponentInParent<HUDHealthBar>() == null && 0 < t.text.Length))
         {
             output.WriteLine("text " + t.transform.parent.gameObject.name + "/" + t.gameObject.name + ": " + t.text);
+        }
+        foreach (Image i in Object.FindObjectsOfType<Image>().Where(i => i.enabled && null != i.overrideSprite && i.overrideSprite != i.sprite))
+        {
+            output.WriteLine("image " + i.transform.parent.gameObject.name + "/" + i.gameObject.name + ": " + i.overrideSprite.name);
         }
         foreach (Button b in Object.FindObjectsOfType<Button>())
         {

@@ -14,7 +14,7 @@ public class LevelLoader : MonoBehaviour
         GameObject pool = GameObject.Find("SpawnPool");
         if (null == pool)
         {
-            Instantiate(spawnPoolPrefab, Vector3.zero, Quaternion.identity);
+            Instantiate(spawnPoolPrefab, Vector3.zero, Quaternion.identity).name = "SpawnPool";
         }
     }
 }

@@ -45,8 +45,8 @@ public class FreeAllTests : Harness
         HUDIndicator indicator = Object.FindObjectOfType<HUDIndicator>();
         Assert.True((indicator.transform.position - dest).magnitude < 0.2f);
         Run(0.2f);
-        TweenAlpha fade = indicator.GetComponentInChildren<TweenAlpha>(true);
-        Assert.True(fade.enabled && fade.tweenFactor > 0f);
+        SpriteRenderer ring = indicator.GetComponentInChildren<SpriteRenderer>();
+        Assert.True(ring.color.a < 1f && ring.color.a > 0f, "the indicator does not fade: " + ring.color);
         Run(5f);
         Assert.All(Units(Player), u => Assert.True((u.Location - dest).Size2D() < 2.5f, u.name + " at " + u.Location));
         Assert.True((Player.TeamGroup.TeamLeader.Location - dest).Size2D() < 0.3f, "leader at " + Player.TeamGroup.TeamLeader.Location);

@@ -277,8 +277,9 @@ namespace UnityEngine
         /// <summary>Excludes max, as Unity's int overload does.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Includes max, as Unity's float overload does.</summary>
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
+        public static float Range(float min, float max) { return min + value * (max - min); }
+        /// <summary>0 to 1, both included.</summary>
+        public static float value { get { return rng.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
         public static Vector2 insideUnitCircle
         {
             get

@@ -41,7 +41,6 @@ namespace HedgehogTeam.EasyTouch
         }
 
         public static void RaiseSimpleTap(Vector2 position) { if (On_SimpleTap != null) On_SimpleTap(Make(position)); }
-        public static void RaiseDoubleTap(Vector2 position) { if (On_DoubleTap != null) On_DoubleTap(Make(position)); }
         public static void RaiseDragStart(Vector2 position) { if (On_DragStart != null) On_DragStart(Make(position)); }
         public static void RaiseDrag(Vector2 position) { if (On_Drag != null) On_Drag(Make(position)); }
         public static void RaiseDragEnd(Vector2 position) { if (On_DragEnd != null) On_DragEnd(Make(position)); }

@@ -1,15 +1,11 @@
 // Stand-in for NGUI's UITweener: animates from its start to its end over duration while enabled,
-// then switches itself off and calls its onFinished delegates.
-using System.Collections.Generic;
+// then switches itself off.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
     protected float factor;
-
-    public float tweenFactor { get { return factor; } }
 
     public void ResetToBeginning()
     {
@@ -30,7 +26,6 @@ public abstract class UITweener : MonoBehaviour
         if (factor >= 1f)
         {
             enabled = false;
-            foreach (EventDelegate ed in onFinished.ToArray()) ed.Execute();
         }
     }
 

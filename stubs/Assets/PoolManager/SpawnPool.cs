@@ -41,11 +41,5 @@ namespace PathologicalGames
             if (!despawned.TryGetValue(prefab, out queue)) despawned[prefab] = queue = new Queue<Transform>();
             if (!queue.Contains(instance)) queue.Enqueue(instance);
         }
-
-        public int CountDespawned(GameObject prefab)
-        {
-            Queue<Transform> queue;
-            return despawned.TryGetValue(prefab, out queue) ? queue.Count : 0;
-        }
     }
 }

@@ -17,12 +17,10 @@ public class TalkingDataGA
 
 public class TDGAAccount
 {
-    public string AccountId { get; private set; }
-
     public static TDGAAccount SetAccount(string accountId)
     {
         Debug.Log("TalkingData.SetAccount " + accountId);
-        return new TDGAAccount { AccountId = accountId };
+        return new TDGAAccount();
     }
 }
 
