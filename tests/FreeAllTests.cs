@@ -10,13 +10,6 @@ using Object = UnityEngine.Object;
 /// <summary>The player's jobs on the FreeAll map, each through the scene that the host builds.</summary>
 public class FreeAllTests : Harness
 {
-    static List<AAgent> Units(AIController c)
-    {
-        return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList();
-    }
-
-    static AAgent Hero(AIController c) { return Units(c).First(u => u.IsHero); }
-
     static AINeutral Camp { get { return Object.FindObjectOfType<AINeutral>(); } }
 
     [Fact]
@@ -108,10 +101,6 @@ public class FreeAllCombatTests : Harness
 
 public class FreeAllRoundTests : Harness
 {
-    static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
-
-    static AAgent Hero(AIController c) { return Units(c).First(u => u.IsHero); }
-
     static AIRobot Robot { get { return Object.FindObjectsOfType<AIRobot>().First(r => 0 < r.TeamAgentCount); } }
 
     [Fact]
@@ -232,18 +221,6 @@ public class FreeAllRoundTests : Harness
 
 public class FreeAllMapTests : Harness
 {
-    static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
-
-    static bool RunUntil(float seconds, System.Func<bool> done)
-    {
-        for (float t = 0f; t < seconds; t += 0.1f)
-        {
-            if (done()) return true;
-            Run(0.1f);
-        }
-        return done();
-    }
-
     [Fact]
     public void AHeroCapturesItsSpawnPointABarrackThatRecruitsAndASpringThatHeals()
     {

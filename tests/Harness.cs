@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using HedgehogTeam.EasyTouch;
@@ -74,6 +75,17 @@ public abstract class Harness : IDisposable
     }
 
     protected static AIPlayer Player { get { return GameManager.Instance.thisPlayer; } }
+
+    protected static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
+
+    protected static AAgent Hero(AIController c) { return Units(c).First(u => u.IsHero); }
+
+    /// <summary>Runs until done holds, for seconds at the most; says whether it holds.</summary>
+    protected static bool RunUntil(float seconds, Func<bool> done)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 0.1f) Run(0.1f);
+        return done();
+    }
 
     protected static Vector2 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 

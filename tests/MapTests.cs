@@ -7,14 +7,6 @@ using Object = UnityEngine.Object;
 /// <summary>The tutorial, Capture and TD maps, each through the scene that the host builds.</summary>
 public class MapTests : Harness
 {
-    static AAgent Hero(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).First(u => u.IsHero); }
-
-    static bool RunUntil(float seconds, System.Func<bool> done)
-    {
-        for (float t = 0f; t < seconds && !done(); t += 0.1f) Run(0.1f);
-        return done();
-    }
-
     [Fact]
     public void WalkingIntoEachTutorialZoneAdvancesTheStepsUntilVictoryAndContinueGoesHome()
     {

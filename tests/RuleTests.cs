@@ -8,8 +8,6 @@ using Object = UnityEngine.Object;
 /// <summary>The rules, branches and error paths that the jobs rest on.</summary>
 public class RuleTests : Harness
 {
-    static List<AAgent> Units(AIController c) { return c.TeamGroup.TeamAgents.Select(a => (AAgent)a.Instigator).ToList(); }
-
     static object Call(object target, string method, params object[] args)
     {
         return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
