@@ -10,8 +10,6 @@ using Object = UnityEngine.Object;
 /// <summary>The player's jobs on the FreeAll map, each through the scene that the host builds.</summary>
 public class FreeAllTests : Harness
 {
-    static AINeutral Camp { get { return Object.FindObjectOfType<AINeutral>(); } }
-
     [Fact]
     public void TheLevelStartsWithTheSquadAtASpawnPointTheCameraFollowingAndTheHud()
     {
@@ -76,11 +74,6 @@ public class FreeAllCombatTests : Harness
 {
     static AINeutral Camp { get { return Object.FindObjectOfType<AINeutral>(); } }
 
-    static IEnumerable<ATargetable> Members(AIController c)
-    {
-        return c.TeamGroup.TeamAgents.Select(a => (ATargetable)a.Instigator);
-    }
-
     [Fact]
     public void SoldiersFindEnemiesInRangeChaseAimAndShootProjectilesThatHurt()
     {
@@ -91,7 +84,7 @@ public class FreeAllCombatTests : Harness
         {
             EngineHost.Step();
             sawProjectile |= Object.FindObjectsOfType<Projectile>().Any(p => p.Instigator is AAgent && ((AAgent)p.Instigator).Controller == Player);
-            hurt = Members(Camp).Any(u => u.Health < u.MaxHealth) || Camp.TeamAgentCount < 2;
+            hurt = Units(Camp).Any(u => u.Health < u.MaxHealth) || Camp.TeamAgentCount < 2;
         }
         Assert.True(sawProjectile, "no projectile of the player's flew");
         Assert.True(hurt, "the camp took no damage");
