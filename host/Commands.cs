@@ -93,8 +93,9 @@ public class Commands
         Camera cam = Camera.main;
         if (null != cam)
         {
+            UnityStandardAssets.ImageEffects.Grayscale gray = cam.GetComponent<UnityStandardAssets.ImageEffects.Grayscale>();
             output.WriteLine("camera at " + cam.transform.position + " size " + cam.orthographicSize.ToString("F1", CultureInfo.InvariantCulture) +
-                (null != cam.GetComponent<UnityStandardAssets.ImageEffects.Grayscale>() && cam.GetComponent<UnityStandardAssets.ImageEffects.Grayscale>().enabled ? " grayscale" : ""));
+                (null != gray && gray.enabled ? " grayscale" : ""));
         }
         foreach (MonoBehaviour p in Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name.StartsWith("HUD") || m.GetType().Name.StartsWith("UIPanel")))
         {

@@ -57,8 +57,7 @@ public static class Maps
 
     public static void Tutorial()
     {
-        GameMode_Tutorial mode = null;
-        mode = Level<GameMode_Tutorial>(map =>
+        GameMode_Tutorial mode = Level<GameMode_Tutorial>(map =>
         {
             SpawnBase("SpawnPoint0", map, new Vector3(0f, 0.5f, 0f), false);
             Transform steps = Obj("Tutorial", map).transform;

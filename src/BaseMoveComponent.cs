@@ -97,7 +97,7 @@ public class BaseMoveComponent : MonoEnhance
         {
             Vector3 offset = moveDestination - pos;
             offset.y = 0f;
-            float dist = offset.magnitude;
+            float dist = offset.Size2D();
             if (dist <= MaxSpeed * dt)
             {
                 pos.x = moveDestination.x;

@@ -70,11 +70,11 @@ public class NavigationManager : MonoSingleton<NavigationManager>
             return null;
         }
 
-        Vector2Int start = toCell(from), goal = toCell(to);
-        Dictionary<Vector2Int, Vector2Int> cameFrom = new Dictionary<Vector2Int, Vector2Int>();
-        Dictionary<Vector2Int, float> cost = new Dictionary<Vector2Int, float>() { { start, 0f } };
-        List<Vector2Int> open = new List<Vector2Int>() { start };
-        HashSet<Vector2Int> closed = new HashSet<Vector2Int>();
+        Cell start = toCell(from), goal = toCell(to);
+        Dictionary<Cell, Cell> cameFrom = new Dictionary<Cell, Cell>();
+        Dictionary<Cell, float> cost = new Dictionary<Cell, float>() { { start, 0f } };
+        List<Cell> open = new List<Cell>() { start };
+        HashSet<Cell> closed = new HashSet<Cell>();
 
         while (0 < open.Count && closed.Count < MaxSearchNodes)
         {
@@ -86,7 +86,7 @@ public class NavigationManager : MonoSingleton<NavigationManager>
                     bi = i;
                 }
             }
-            Vector2Int cur = open[bi];
+            Cell cur = open[bi];
             open.RemoveAt(bi);
             if (cur.Equals(goal))
             {
@@ -97,7 +97,7 @@ public class NavigationManager : MonoSingleton<NavigationManager>
             {
                 for (int dz = -1; dz <= 1; ++dz)
                 {
-                    Vector2Int next = new Vector2Int(cur.x + dx, cur.z + dz);
+                    Cell next = new Cell(cur.x + dx, cur.z + dz);
                     if ((0 == dx && 0 == dz) || closed.Contains(next) || IsBlocked(toWorld(next, from.y)))
                     {
                         continue;
@@ -119,10 +119,10 @@ public class NavigationManager : MonoSingleton<NavigationManager>
         return null;
     }
 
-    protected List<Vector3> buildPath(Dictionary<Vector2Int, Vector2Int> cameFrom, Vector2Int cur, Vector3 from, Vector3 to)
+    protected List<Vector3> buildPath(Dictionary<Cell, Cell> cameFrom, Cell cur, Vector3 from, Vector3 to)
     {
         List<Vector3> cells = new List<Vector3>();
-        Vector2Int prev;
+        Cell prev;
         while (cameFrom.TryGetValue(cur, out prev))
         {
             cells.Insert(0, toWorld(cur, from.y));
@@ -151,23 +151,24 @@ public class NavigationManager : MonoSingleton<NavigationManager>
         return path;
     }
 
-    protected struct Vector2Int
+    /// <summary>A grid cell on the ground plane.</summary>
+    protected struct Cell
     {
         public int x, z;
-        public Vector2Int(int x, int z) { this.x = x; this.z = z; }
+        public Cell(int x, int z) { this.x = x; this.z = z; }
     }
 
-    protected Vector2Int toCell(Vector3 p)
+    protected Cell toCell(Vector3 p)
     {
-        return new Vector2Int(Mathf.RoundToInt(p.x / CellSize), Mathf.RoundToInt(p.z / CellSize));
+        return new Cell(Mathf.RoundToInt(p.x / CellSize), Mathf.RoundToInt(p.z / CellSize));
     }
 
-    protected Vector3 toWorld(Vector2Int c, float y)
+    protected Vector3 toWorld(Cell c, float y)
     {
         return new Vector3(c.x * CellSize, y, c.z * CellSize);
     }
 
-    protected static float heuristic(Vector2Int a, Vector2Int b)
+    protected static float heuristic(Cell a, Cell b)
     {
         return Mathf.Sqrt((a.x - b.x) * (a.x - b.x) + (a.z - b.z) * (a.z - b.z));
     }

@@ -120,8 +120,8 @@ public class ProjectileMoveComponent : BaseMoveComponent
         bool canBounce = bShouldBounce && bounceCount < MaxBounceCount && (!bOnlyBounceWorldGeometry || hit.IsWorldGeometry);
         if (canBounce)
         {
-            Vector3 bounceDir = flyDir - 2f * Vector3.Dot(flyDir, normal) * normal;
-            bounceDir.y = 0f;
+            Vector2 reflected = MathUtility.Reflect(flyDir.ToVector2(), normal.ToVector2());
+            Vector3 bounceDir = new Vector3(reflected.x, 0f, reflected.y);
             projectile.ProcessBounce(hit, bounceDir.normalized, loc, normal, flyDir);
             if (bShouldBounceFission)
             {
