@@ -20,16 +20,17 @@ public static class Maps
 
     static void FreeAllContent(Transform map)
     {
-        Vector3[] corners = { new Vector3(-10f, 0.5f, -10f), new Vector3(10f, 0.5f, -10f), new Vector3(-10f, 0.5f, 10f), new Vector3(10f, 0.5f, 10f) };
+        // A spawn point for each of the five teams: the player and InitialEnemiesNums robots.
+        Vector3[] corners = { new Vector3(-10f, 0.5f, -10f), new Vector3(10f, 0.5f, -10f), new Vector3(-10f, 0.5f, 10f), new Vector3(10f, 0.5f, 10f), new Vector3(0f, 0.5f, 14f) };
         List<SpawnPoint> points = new List<SpawnPoint>();
         for (int i = 0; i < corners.Length; ++i)
         {
             points.Add(SpawnBase("SpawnPoint" + i, map, corners[i], false));
         }
-        Barracks(map, new[] { new Vector3(0f, 0f, -6f), new Vector3(0f, 0f, 6f) }, new[] { new Vector3(-6f, 0f, 0f) }, new[] { new Vector3(6f, 0f, 0f) });
-        Spring(map, new Vector3(-5f, 0.5f, 5f), true);
-        Neutral(map, new Vector3(0f, 0.5f, 0f));
-        Trees(map, points);
+        Transform barracks = Barracks(map, new[] { new Vector3(0f, 0f, -6f), new Vector3(0f, 0f, 6f) }, new[] { new Vector3(-6f, 0f, 0f) }, new[] { new Vector3(6f, 0f, 0f) });
+        Transform spring = Spring(map, new Vector3(-5f, 0.5f, 5f), true);
+        Neutral(map, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 4f, 0f), new Vector3(0f, 2f, 0f));
+        Trees(map, points, new List<Transform> { barracks, spring });
     }
 
     public static void Capture()
@@ -40,7 +41,9 @@ public static class Maps
             SpawnCapture("SpawnPoint1", map, new Vector3(8f, 0.5f, 0f));
             Barracks(map, new[] { new Vector3(0f, 0f, -5f), new Vector3(0f, 0f, 5f) }, new Vector3[0], new[] { new Vector3(4f, 0f, 8f) });
             Spring(map, new Vector3(0f, 0.5f, 0f), false);
-            Neutral(map, new Vector3(4f, 0.5f, -8f));
+            // Camps that beat a level-1 squad charging them: the round's only enemies.
+            Neutral(map, new Vector3(4f, 0.5f, -8f), new Vector3(4f, 6f, 0f), new Vector3(2f, 3f, 0f), new Vector3(1f, 2f, 0f));
+            Neutral(map, new Vector3(-4f, 0.5f, 8f), new Vector3(4f, 6f, 0f), new Vector3(2f, 3f, 0f), new Vector3(1f, 2f, 0f));
         });
     }
 
@@ -52,6 +55,7 @@ public static class Maps
             SpawnBase("SpawnWest", map, new Vector3(-14f, 0.5f, 8f), false);
             SpawnBase("SpawnEast", map, new Vector3(14f, 0.5f, 8f), false);
             SpawnBase("SpawnNorth", map, new Vector3(0f, 0.5f, 16f), false);
+            Barracks(map, new[] { new Vector3(-6f, 0f, 4f), new Vector3(6f, 0f, 4f) }, new[] { new Vector3(0f, 0f, 9f) }, new Vector3[0]);
         });
     }
 
@@ -225,8 +229,11 @@ public static class Maps
         return Add<SpawnPoint_Capture>(go, "Base", Sprite("Base", go.transform, Color.gray), "TeamFlags", Sprite("Flag", go.transform, Color.gray));
     }
 
-    /// <summary>Barracks on Waypos_Barrack markers (base) and Waypos markers (random kinds).</summary>
-    static void Barracks(Transform map, Vector3[] bases, Vector3[] rnd12, Vector3[] rnd23)
+    /// <summary>
+    /// Barracks on Waypos_Barrack markers (base) and Waypos markers (random kinds); the builder is
+    /// their parent.
+    /// </summary>
+    static Transform Barracks(Transform map, Vector3[] bases, Vector3[] rnd12, Vector3[] rnd23)
     {
         GameObject go = Obj("Barracks", map);
         Transform b = Obj("BaseWP", go.transform).transform, r12 = Obj("Random12", go.transform).transform, r23 = Obj("Random23", go.transform).transform;
@@ -235,37 +242,41 @@ public static class Maps
         foreach (Vector3 p in rnd23) Obj("Waypos", r23, p).AddComponent<Waypos_Barrack>();
         Add<BarrackClusterBuilder>(go, "PrefabObjs", new[] { Prefabs.Barrack, Prefabs.Barrack1, Prefabs.Barrack2 },
             "BaseWP", b, "Random12", r12, "Random23", r23, "SpawnRadius", 0f);
+        return go.transform;
     }
 
-    static void Spring(Transform map, Vector3 pos, bool isHealth)
+    static Transform Spring(Transform map, Vector3 pos, bool isHealth)
     {
         GameObject go = Obj("Spring", map, pos);
         Prefabs.MakeZone("Zone", go.transform, 1.5f);
         Obj("Water", go.transform).AddComponent<ParticleSystem>();
         Add<AStream>(go, "IsHealth", isHealth, "Time_Recovery", 1, "RecoveryAmount", 5);
+        return go.transform;
     }
 
-    static void Neutral(Transform map, Vector3 pos)
+    /// <summary>A neutral camp; unitBounds[i] holds the least and one past the most units of pawn i.</summary>
+    static void Neutral(Transform map, Vector3 pos, params Vector3[] unitBounds)
     {
         GameObject go = Obj("NeutralCamp", map, pos);
         go.AddComponent<ReasearchComponent>();
         go.AddComponent<UpgradeComponent>();
         go.AddComponent<FormationComponent>();
         AINeutral camp = Add<AINeutral>(go, "isAINeutral", true, "isAIContrll", true, "initializeUnits", new int[0], "initializeHeroID", -1,
-            "AllMaxMins", new[] { new Vector3(2f, 4f, 0f), new Vector3(0f, 2f, 0f) },
+            "AllMaxMins", unitBounds,
             "AllFmts", new[] { EFORMATION.NORMAL, EFORMATION.CIRCLE, EFORMATION.SQUARE },
             "PatrolPaths", new[] { pos, pos + new Vector3(3f, 0f, 0f), pos + new Vector3(0f, 0f, -3f) },
             "RegenMinTime", 5f, "RegenMaxTime", 8f);
         Prefabs.AddTriggers(go, camp);
     }
 
-    static void Trees(Transform map, List<SpawnPoint> keepClear)
+    /// <summary>Trees, kept off the spawn points and off the colliders of keepClear's children.</summary>
+    static void Trees(Transform map, List<SpawnPoint> points, List<Transform> keepClear)
     {
         GameObject go = Obj("Trees", map);
         Transform area = Obj("Area", go.transform).transform;
         area.localScale = new Vector3(36f, 1f, 36f);
         Add<TreeClusterBuilder>(go, "PrefabObjects", new[] { Prefabs.Tree }, "WorldAreas", new List<Transform> { area },
-            "IgnoreSetGOs", new List<Transform>(), "IgnorePointGOs", keepClear, "TotalSpawnedUnits", 12, "SpawnSpan", 3f);
+            "IgnoreSetGOs", keepClear, "IgnorePointGOs", points, "TotalSpawnedUnits", 12, "SpawnSpan", 3f);
     }
     #endregion
 }

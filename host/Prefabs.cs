@@ -165,21 +165,30 @@ public static class Prefabs
     #endregion
 
     #region -- weapons and projectiles --
-    static GameObject MakeWeapon(string name, out Transform muzzle)
+    /// <summary>
+    /// A muzzle for each index of MathUtility.GetDirection8 (4 is +z, each next one 45 degrees on
+    /// toward +x), laid in the ground plane with its local up, the 2D aim, pointing its own way.
+    /// </summary>
+    static GameObject MakeWeapon(string name, out Transform[] muzzles)
     {
         GameObject go = Obj(name, root);
-        muzzle = Obj("Muzzle", go.transform, new Vector3(0f, 0f, 0.3f)).transform;
-        SpriteRenderer flash = muzzle.gameObject.AddComponent<SpriteRenderer>();
-        flash.enabled = false;
+        muzzles = new Transform[8];
+        for (int i = 0; i < muzzles.Length; ++i)
+        {
+            Quaternion aim = Quaternion.Euler(90f, (i - 4) * 45f, 0f);
+            muzzles[i] = Obj("Muzzle" + i, go.transform, aim * Vector3.up * 0.3f).transform;
+            muzzles[i].localRotation = aim;
+            muzzles[i].gameObject.AddComponent<SpriteRenderer>().enabled = false;
+        }
         Add<Weapon>(go, "WeaponClass", name, "TRACE_BULLET", (LayerMask)TRACE_BULLET);
         return go;
     }
 
     static GameObject MakeFirearm(string name, GameObject projectile, float range, float interval, float damage, float radius, bool tracking)
     {
-        Transform muzzle;
-        GameObject go = MakeWeapon(name, out muzzle);
-        Add<WeaponFire_Firearms>(go, "FireType", WeaponFireComponent.EFIRETYPE.PROJECTILE, "MuzzleTrans", new[] { muzzle },
+        Transform[] muzzles;
+        GameObject go = MakeWeapon(name, out muzzles);
+        Add<WeaponFire_Firearms>(go, "FireType", WeaponFireComponent.EFIRETYPE.PROJECTILE, "MuzzleTrans", muzzles,
             "MaxFireRange", range, "MaxFireInterval", interval, "IsPelletFire", false, "FireSpreed", 0.1f);
         Add<WeaponAmmunitionComponent>(go, "MaxMagSize", 10, "HasInfiniteSpareAmmo", true, "ReloadTime", 1f);
         Add<WeaponProjectileComponent>(go, "ProjectileClass", projectile, "InitialMoveSpeed", 8f, "MaxMoveSpeed", 14f,
@@ -191,14 +200,14 @@ public static class Prefabs
 
     static GameObject MakeFlamer(string name)
     {
-        Transform muzzle;
-        GameObject go = MakeWeapon(name, out muzzle);
+        Transform[] muzzles;
+        GameObject go = MakeWeapon(name, out muzzles);
         GameObject spray = Obj("Spray", go.transform);
         spray.AddComponent<SpriteRenderer>();
         TweenAlpha ta = spray.AddComponent<TweenAlpha>();
         ta.from = 1f;
         ta.to = 0f;
-        Add<WeaponFire_Throwers>(go, "FireType", WeaponFireComponent.EFIRETYPE.CUSTOM, "MuzzleTrans", new[] { muzzle },
+        Add<WeaponFire_Throwers>(go, "FireType", WeaponFireComponent.EFIRETYPE.CUSTOM, "MuzzleTrans", muzzles,
             "MaxFireRange", 2.5f, "MaxFireInterval", 1.5f, "MaxFireCaliber", 0.5f, "SprayClass", spray, "SprayTA", ta,
             "SprayTime", 1f, "SprayDamage", 12f);
         Add<WeaponAmmunitionComponent>(go, "MaxMagSize", 10, "HasInfiniteSpareAmmo", true, "ReloadTime", 1f);
@@ -257,6 +266,7 @@ public static class Prefabs
     static GameObject MakeBarrack(string name, int recruitID, int stock)
     {
         GameObject go = Obj(name, root);
+        Collide<BoxCollider>(go, false, 3f);
         Transform recruit = Obj("Recruit", go.transform).transform;
         Obj("Door0", recruit, new Vector3(1f, 0.5f, -1f));
         Obj("Door1", recruit, new Vector3(-1f, 0.5f, -1f));

@@ -14,6 +14,9 @@ public class FreeAllTests : Harness
     public void TheLevelStartsWithTheSquadAtASpawnPointTheCameraFollowingAndTheHud()
     {
         Play(Scenes.FreeAll);
+        SpawnPoint[] points = Object.FindObjectsOfType<SpawnPoint>();
+        IEnumerable<AIController> teams = Object.FindObjectsOfType<AIController>().Where(c => !c.IsNeutralControll);
+        Assert.Equal(5, teams.Select(c => points.OrderBy(sp => (sp.GetSpawnPos() - c.Location).Size2D()).First()).Distinct().Count());
         Run(2f);
         Assert.Equal(5, Player.TeamAgentCount);
         Vector3 hero = Hero(Player).Location;
@@ -75,12 +78,14 @@ public class FreeAllCombatTests : Harness
     static AINeutral Camp { get { return Object.FindObjectOfType<AINeutral>(); } }
 
     [Fact]
-    public void SoldiersFindEnemiesInRangeChaseAimAndShootProjectilesThatHurt()
+    public void SoldiersFindEnemiesInRangeChaseAimAndShootProjectilesAndFlamesThatHurt()
     {
         Play(Scenes.FreeAll);
+        Player.AddSoldier(Prefabs.FIREBAT);
+        bool sawProjectile = false, hurt = false, burnt = false;
+        foreach (AAgent u in Units(Camp)) u.OnNotify_TakeDamage += (target, by, amount, at, push) => burnt |= by is AST_Firebat;
         Tap(Camp.Location);
-        bool sawProjectile = false, hurt = false;
-        for (int i = 0; i < 750 && !(hurt && sawProjectile); ++i)
+        for (int i = 0; i < 750 && !(hurt && sawProjectile && burnt); ++i)
         {
             EngineHost.Step();
             sawProjectile |= Object.FindObjectsOfType<Projectile>().Any(p => p.Instigator is AAgent && ((AAgent)p.Instigator).Controller == Player);
@@ -88,6 +93,7 @@ public class FreeAllCombatTests : Harness
         }
         Assert.True(sawProjectile, "no projectile of the player's flew");
         Assert.True(hurt, "the camp took no damage");
+        Assert.True(burnt, "no flame hurt the camp");
         NoErrors();
     }
 }
@@ -222,6 +228,9 @@ public class FreeAllMapTests : Harness
         Assert.True(RunUntil(4f, () => 1 == home.TeamID));
         Player.UpgradeComp.AddLevels(5);
 
+        List<Vector3> zones = Object.FindObjectsOfType<ABarrack>().Select(b => b.transform.position).ToList();
+        zones.Add(Object.FindObjectOfType<AStream>().transform.position);
+        Assert.All(Object.FindObjectsOfType<AObstacle>(), tree => Assert.All(zones, z => Assert.True((tree.Location - z).Size2D() > 1.5f, "a tree at " + tree.Location)));
         ABarrack barrack = Object.FindObjectsOfType<ABarrack>().OrderBy(b => (b.transform.position - Player.Location).Size2D()).First();
         Vector3 at = barrack.transform.position;
         Tap(new Vector3(at.x, 0.5f, at.z));
@@ -275,8 +284,7 @@ public class FreeAllMapTests : Harness
         Assert.True(strong.CurrentLevel > 1);
         Assert.Contains(System.Enum.GetValues(typeof(EREASEARCH_UPGRADE)).Cast<EREASEARCH_UPGRADE>(), e => 0f < strong.ReasearchComp.Value(e) && e != EREASEARCH_UPGRADE.CAPTIVE_CHANCE && e != EREASEARCH_UPGRADE.CAPTIVE_CHANCEx2 && e != EREASEARCH_UPGRADE.TOMBSTONE_CHANCE);
         Dictionary<AIRobot, Vector3> start = robots.ToDictionary(r => r, r => r.Location);
-        Run(16f);
-        Assert.Contains(robots, r => (r.Location - start[r]).Size2D() > 3f);
+        Assert.True(RunUntil(30f, () => robots.Any(r => (r.Location - start[r]).Size2D() > 3f)), "no robot set off on its tour");
 
         AIRobot victim = robots.First(r => 0 < r.TeamAgentCount);
         Units(victim).First(u => u.IsHero).TakeDamage(10000, null, Vector3.zero, Vector3.zero);

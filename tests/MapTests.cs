@@ -32,7 +32,7 @@ public class MapTests : Harness
     }
 
     [Fact]
-    public void CaptureSpawnsOnlyThePlayerWhoCapturesZonesAndWhoseDeathEndsTheGame()
+    public void CaptureSpawnsOnlyThePlayerWhoCapturesZonesAndLosesTheRoundChargingTheCamps()
     {
         Play(Scenes.Capture);
         Assert.Empty(Object.FindObjectsOfType<AIRobot>());
@@ -40,14 +40,18 @@ public class MapTests : Harness
         SpawnPoint home = Object.FindObjectsOfType<SpawnPoint>().OrderBy(sp => (sp.GetSpawnPos() - Player.Location).Size2D()).First();
         Assert.True(RunUntil(4f, () => 1 == home.TeamID));
 
-        Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
-        Run(1f);
+        for (int i = 0; i < 60 && !Shown("PanelOver"); ++i)
+        {
+            AINeutral camp = Object.FindObjectsOfType<AINeutral>().Where(c => 0 < c.TeamAgentCount).OrderBy(c => (c.Location - Player.Location).Size2D()).First();
+            if (0 < Player.TeamAgentCount) Tap(camp.Location);
+            Run(2f);
+        }
         Assert.True(Shown("PanelOver"));
         NoErrors();
     }
 
     [Fact]
-    public void TdWavesComeFromTheOtherPointsGrowingAndMarchOnTheCentreUntilThePlayerDies()
+    public void TdWavesComeFromTheOtherPointsGrowingMarchOnTheCentreAndGoOnToTheBarracks()
     {
         Play(Scenes.TD);
         SpawnPoint primary = Object.FindObjectsOfType<SpawnPoint>().First(sp => sp.IsPrimary);
@@ -67,6 +71,8 @@ public class MapTests : Harness
         Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
         Run(1f);
         Assert.True(Shown("PanelOver"));
+        List<Vector3> barracks = Object.FindObjectsOfType<Waypos_Barrack>().Select(w => w.transform.position).ToList();
+        Assert.True(RunUntil(20f, () => barracks.Any(b => (b - first.Location).Size2D() < 1.5f)), "the first wave did not go on to a barrack");
         NoErrors();
     }
 }
