@@ -86,7 +86,10 @@ public class Commands
         else f.text = text;
     }
 
-    /// <summary>The screen as text: UI texts, images the game set, panels, buttons, controllers and units.</summary>
+    /// <summary>
+    /// The screen as text: UI texts, images the game set, stars and badges that are on, panels, buttons,
+    /// the holders of spawn points and barracks, pickups, controllers and units.
+    /// </summary>
     public void Show()
     {
         output.WriteLine(string.Format(CultureInfo.InvariantCulture, "== {0} at {1:F2}s (frame {2})", EngineHost.ActiveScene, Time.time, Time.frameCount));
@@ -110,9 +113,29 @@ public class Commands
         {
             output.WriteLine("image " + i.transform.parent.gameObject.name + "/" + i.gameObject.name + ": " + i.overrideSprite.name);
         }
+        foreach (IGrouping<string, Image> stars in Object.FindObjectsOfType<Image>().Where(i => i.gameObject.name.StartsWith("Star")).GroupBy(i => i.transform.parent.gameObject.name))
+        {
+            output.WriteLine("stars " + stars.Key + ": " + stars.Count());
+        }
+        foreach (Image i in Object.FindObjectsOfType<Image>().Where(i => i.gameObject.name == "NewRecord"))
+        {
+            output.WriteLine("new record " + i.transform.parent.gameObject.name);
+        }
         foreach (Button b in Object.FindObjectsOfType<Button>())
         {
             output.WriteLine("button " + b.gameObject.name + (b.interactable ? "" : " (off)"));
+        }
+        foreach (SpawnPoint sp in Object.FindObjectsOfType<SpawnPoint>())
+        {
+            output.WriteLine("spawn point " + sp.gameObject.name + " at " + sp.transform.position + ": " + Holder(sp));
+        }
+        foreach (ABarrack b in Object.FindObjectsOfType<ABarrack>())
+        {
+            output.WriteLine("barrack " + b.gameObject.name.Replace("(Clone)", "") + " at " + b.transform.position + ": " + Holder(b));
+        }
+        foreach (DroppedPickup p in Object.FindObjectsOfType<DroppedPickup>().Where(p => !p.HasHidden))
+        {
+            output.WriteLine((p is DroppedPickup_Bubble ? "bubble " + p.GetComponentInChildren<SpriteRenderer>().sprite.name : "tombstone of " + Holder(p)) + " at " + p.transform.position);
         }
         foreach (AIController c in Object.FindObjectsOfType<AIController>())
         {
@@ -121,7 +144,18 @@ public class Commands
         }
         foreach (ACharacter u in Object.FindObjectsOfType<ACharacter>().Where(u => u.IsAlive))
         {
-            output.WriteLine(string.Format("unit {0} team {1} at {2} health {3}/{4}", u.gameObject.name.Replace("(Clone)", ""), u.TeamID, u.transform.position, u.Health, u.MaxHealth));
+            HUDPowerBar power = u.GetComponentInChildren<HUDPowerBar>();
+            Slider bar = null != power ? power.GetComponentInChildren<Slider>() : null;
+            output.WriteLine(string.Format("unit {0} team {1} at {2} health {3}/{4}{5}", u.gameObject.name.Replace("(Clone)", ""), u.TeamID, u.transform.position, u.Health, u.MaxHealth,
+                null != bar ? string.Format(" power {0}/{1}", bar.value, bar.maxValue) : ""));
         }
+    }
+
+    /// <summary>The team whose colour the first sprite is tinted with, as a player tells the holder.</summary>
+    static string Holder(Component c)
+    {
+        Color tint = c.GetComponentInChildren<SpriteRenderer>().color;
+        AIController team = Object.FindObjectsOfType<AIController>().FirstOrDefault(a => !a.IsNeutralControll && a.TeamColor == tint);
+        return null != team ? "team " + team.TeamID : "no team";
     }
 }

@@ -196,6 +196,9 @@ public class FreeAllRoundTests : Harness
         Assert.Equal("6500", Text("PanelOver", "Score"));
         Assert.Equal("1", Text("PanelOver", "Killed"));
         Assert.True(Shown("NewRecord") && Shown("Star1") && Shown("Star2") && !Shown("Star3"));
+        string screen = ShowScreen();
+        Assert.Contains("stars PanelOver: 2", screen);
+        Assert.Contains("new record PanelOver", screen);
         Assert.Equal(2, PlayerPrefs.GetInt(Scenes.FreeAll + "_Stars"));
         Assert.Equal(6500, PlayerPrefs.GetInt(Scenes.FreeAll + "_BestScore"));
 
@@ -210,6 +213,7 @@ public class FreeAllRoundTests : Harness
         Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
         Run(1f);
         Assert.False(Shown("NewRecord"));
+        Assert.DoesNotContain("new record", ShowScreen());
         Click("BtnHome");
         EngineHost.Step();
         EngineHost.Step();
@@ -226,6 +230,7 @@ public class FreeAllMapTests : Harness
         Play(Scenes.FreeAll);
         SpawnPoint home = Object.FindObjectsOfType<SpawnPoint>().OrderBy(sp => (sp.GetSpawnPos() - Player.Location).Size2D()).First();
         Assert.True(RunUntil(4f, () => 1 == home.TeamID));
+        Assert.True(RunUntil(1f, () => ShowScreen().Contains("spawn point " + home.name + " at " + home.transform.position + ": team 1")));
         Player.UpgradeComp.AddLevels(5);
 
         List<Vector3> zones = Object.FindObjectsOfType<ABarrack>().Select(b => b.transform.position).ToList();
@@ -235,6 +240,7 @@ public class FreeAllMapTests : Harness
         Vector3 at = barrack.transform.position;
         Tap(new Vector3(at.x, 0.5f, at.z));
         Assert.True(RunUntil(25f, () => 5 < Player.TeamAgentCount), "no recruits; squad at " + Player.Location);
+        Assert.Contains("barrack " + barrack.name.Replace("(Clone)", "") + " at " + at + ": team 1", ShowScreen());
 
         AAgent marine = Units(Player).First(u => !u.IsHero);
         marine.TakeDamage(40, null, Vector3.zero, Vector3.zero);
@@ -259,6 +265,7 @@ public class FreeAllMapTests : Harness
         Assert.Equal(6, Player.TeamAgentCount);
         DroppedPickup_TombStone tomb = Object.FindObjectOfType<DroppedPickup_TombStone>();
         Assert.Equal(1, tomb.TeamID);
+        Assert.Contains("tombstone of team 1 at " + tomb.transform.position, ShowScreen());
         Assert.True(RunUntil(10f, () => 7 == Player.TeamAgentCount), "not revived");
         Assert.True(tomb.HasHidden);
 
@@ -266,6 +273,7 @@ public class FreeAllMapTests : Harness
         int spent = god.Power;
         Assert.True(spent < god.MaxPower);
         Assert.True(RunUntil(5f, () => god.Power > spent), "power does not regenerate");
+        Assert.Matches("unit God team 1 at .* power " + god.Power + "/" + god.MaxPower, ShowScreen());
 
         AST_Medic medic = Units(Player).OfType<AST_Medic>().First();
         int total = Units(Player).Sum(u => u.Health);

@@ -94,4 +94,12 @@ public abstract class Harness : IDisposable
     protected static void Drag(params Vector3[] world) { Commands.Drag(world.Select(w => Screen(w)).ToArray()); }
 
     protected void NoErrors() { Assert.Empty(EngineHost.Errors); }
+
+    /// <summary>What the host's show command prints now.</summary>
+    protected static string ShowScreen()
+    {
+        StringWriter w = new StringWriter();
+        new Commands(w).Show();
+        return w.ToString();
+    }
 }

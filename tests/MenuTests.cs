@@ -36,6 +36,7 @@ public class MenuBrowseTests : Harness
         Assert.Equal("7000", Text("UIPanel_Start", "BestScore"));
         Assert.True(Shown("BestScoreCP"));
         Assert.True(Shown("Star1") && Shown("Star2") && !Shown("Star3"));
+        Assert.Contains("stars UIPanel_Start: 2", ShowScreen());
 
         Click("BtnRight");
         Assert.Equal(Scenes.Capture, Text("UIPanel_Start", "ImgMap"));
