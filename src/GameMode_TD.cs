@@ -86,6 +86,8 @@ public class GameMode_TD : GameMode
 
     public override void InitBots()
     {
+        // A replay ends the running series, so each round has one, from wave 0.
+        StopAllCoroutines();
         StartCoroutine(doNextWave());
     }
 

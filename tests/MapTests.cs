@@ -32,6 +32,22 @@ public class MapTests : Harness
     }
 
     [Fact]
+    public void ATdReplayStartsOneWaveSeriesFromWaveZero()
+    {
+        Play(Scenes.TD);
+        Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Run(1f);
+        Click("BtnReplay");
+        Run(4f);
+        AIRobot first = Object.FindObjectOfType<AIRobot>();
+        Assert.Single(Object.FindObjectsOfType<AIRobot>());
+        Assert.Equal(5, first.TeamAgentCount);
+        Run(11.5f);
+        Assert.Equal(2, Object.FindObjectsOfType<AIRobot>().Length);
+        NoErrors();
+    }
+
+    [Fact]
     public void CaptureSpawnsOnlyThePlayerWhoCapturesZonesAndLosesTheRoundChargingTheCamps()
     {
         Play(Scenes.Capture);
