@@ -390,8 +390,8 @@ public class GameMode_FreeAll : GameMode
     protected void doBot_AdjustTroops(AIRobot aRobot, int newLevel)
     {
         int newTroop = newLevel;
-        // Type 2 divides by 2, type 1 by 4, type 0 by 6; capped by remaining troop room, which may
-        // be negative and then adds none.
+        // Type 2 divides by 2, type 1 by 4, type 0 by 6; capped by the room left under the troop
+        // limit, so a squad at its limit adds none.
         newTroop /= (3 - aRobot.AiType) * 2;//2,4,6
         newTroop = Mathf.Min(newTroop, aRobot.ReasearchComp.TroopsUpperLimit - aRobot.TeamAgentCount);
 

@@ -67,6 +67,7 @@ public class ReasearchComponent : MonoEnhance
         // CAPTIVE_CHANCE slot.
         allCachedValue[(int)EREASEARCH_UPGRADE.CAPTIVE_CHANCEx2] = CAPTIVE_CHANCE;
         allCachedValue[(int)EREASEARCH_UPGRADE.TOMBSTONE_CHANCE] = TOMBSTONE_CHANCE;
+        allCachedValue[(int)EREASEARCH_UPGRADE.TROOPS_UPPER_LIMIT] = TROOPS_NUMS;
 
         currModifier = new TReasearch_Modifier();
         // Modifier is rebuilt with no property text on every respawn.
@@ -86,7 +87,7 @@ public class ReasearchComponent : MonoEnhance
             case EREASEARCH_UPGRADE.SOLDIER_SHIELDUP:  allCachedValue[(int)eRU] += 1f; break;
             case EREASEARCH_UPGRADE.TROOPS_UPPER_LIMIT:
                 {
-                    // The limit grows by 10 per step and is capped at 100: from 0, ten steps reach
+                    // The limit grows by 10 per step and is capped at 100: from 15, nine steps reach
                     // 100 and any later step stays at 100.
                     float cached = allCachedValue[(int)eRU] + TROOPS_FACTOR;
                     cached = Mathf.Min(cached, TROOPS_UPPER_LIMIT);

@@ -25,7 +25,7 @@ public class FreeAllTests : Harness
         Assert.True(new Vector2(cam.x - center.x, cam.z - center.z).magnitude < 0.5f);
         Assert.Equal("0", Text("HUDScore", "Score"));
         Assert.Equal("LV: 1", Text("HUDLevel", "Level"));
-        Assert.Equal("5 / 0", Text("HUDLevel", "Troops"));
+        Assert.Equal("5 / 15", Text("HUDLevel", "Troops"));
         Assert.True(Object.FindObjectsOfType<AIRobot>().Length >= 4);
         NoErrors();
     }
@@ -168,9 +168,9 @@ public class FreeAllRoundTests : Harness
         Assert.False(Shown("HUDResearch"));
 
         Player.UpgradeComp.AddLevels(3);
-        Assert.Equal(10, Player.ReasearchComp.TroopsUpperLimit);
+        Assert.Equal(25, Player.ReasearchComp.TroopsUpperLimit);
         Run(0.1f);
-        Assert.Equal("5 / 10", Text("HUDLevel", "Troops"));
+        Assert.Equal("5 / 25", Text("HUDLevel", "Troops"));
         NoErrors();
     }
 
@@ -231,7 +231,6 @@ public class FreeAllMapTests : Harness
         SpawnPoint home = Object.FindObjectsOfType<SpawnPoint>().OrderBy(sp => (sp.GetSpawnPos() - Player.Location).Size2D()).First();
         Assert.True(RunUntil(4f, () => 1 == home.TeamID));
         Assert.True(RunUntil(1f, () => ShowScreen().Contains("spawn point " + home.name + " at " + home.transform.position + ": team 1")));
-        Player.UpgradeComp.AddLevels(5);
 
         List<Vector3> zones = Object.FindObjectsOfType<ABarrack>().Select(b => b.transform.position).ToList();
         zones.Add(Object.FindObjectOfType<AStream>().transform.position);
@@ -240,6 +239,7 @@ public class FreeAllMapTests : Harness
         Vector3 at = barrack.transform.position;
         Tap(new Vector3(at.x, 0.5f, at.z));
         Assert.True(RunUntil(25f, () => 5 < Player.TeamAgentCount), "no recruits; squad at " + Player.Location);
+        Assert.True(Player.CurrentLevel < 5);
         Assert.Contains("barrack " + barrack.name.Replace("(Clone)", "") + " at " + at + ": team 1", ShowScreen());
 
         AAgent marine = Units(Player).First(u => !u.IsHero);
