@@ -175,6 +175,26 @@ public class FreeAllRoundTests : Harness
     }
 
     [Fact]
+    public void AConversionPickedOnceTurnsMarinesIntoAFirebatAndIsOfferedNoMore()
+    {
+        Play(Scenes.FreeAll);
+        Player.UpgradeComp.AddExprs(5f);
+        Run(0.5f);
+        Click("Card0");
+        Run(1.5f);
+        Player.UpgradeComp.AddLevels(1);
+        Run(0.5f);
+        TReasearch_Modifier m = Player.ReasearchComp.Modifier;
+        int card = System.Array.IndexOf(m.AllUplvlMap, 30);
+        Assert.True(0 <= card, "the conversion is not offered");
+        Click("Card" + card);
+        Assert.Single(Units(Player).OfType<AST_Firebat>());
+        Assert.Equal(0, m.AllProps[30].Count);
+        Assert.DoesNotContain(30, m.AllUplvlMap);
+        NoErrors();
+    }
+
+    [Fact]
     public void KeyOneGivesThePlayerFiveLevels()
     {
         Play(Scenes.FreeAll);

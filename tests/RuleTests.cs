@@ -73,18 +73,19 @@ public class RuleTests : Harness
 
         m.UnlockUseLevel(2);
         Assert.Contains(30, m.AllBaseProps);
+        Assert.Equal(new[] { 15 }, m.AllUpProps);
         m.UnlockUseLevel(2);
         Assert.Single(m.AllBaseProps);
         m.ApplyShuffle(2);
         Assert.Contains(30, m.AllUplvlMap);
 
-        m.AllUpProps.Add(8);
         m.AllUplvlMap[0] = 8;
+        m.AllUplvlMap[1] = 15;
         m.TryRemove(0, 8);
-        Assert.Contains(9, m.AllUpProps);
-        Assert.DoesNotContain(8, m.AllUpProps);
-        m.TryRemove(1, 8);
-        Assert.Single(m.AllUpProps, 9);
+        Assert.Equal(0, m.AllProps[8].Count);
+        Assert.Equal(new[] { 15, 9 }, m.AllUpProps);
+        m.TryRemove(0, 15);
+        Assert.Equal(3, m.AllProps[15].Count);
     }
 
     [Fact]
