@@ -266,6 +266,7 @@ public static class Prefabs
     static GameObject MakeBarrack(string name, int recruitID, int stock)
     {
         GameObject go = Obj(name, root);
+        // The body: what TreeClusterBuilder keeps clear of among its IgnoreSetGOs' children.
         Collide<BoxCollider>(go, false, 3f);
         Transform recruit = Obj("Recruit", go.transform).transform;
         Obj("Door0", recruit, new Vector3(1f, 0.5f, -1f));
