@@ -287,14 +287,14 @@ public class AAgent : ACharacter
                     return;
                 }
 
-                // Between 1x and 2x FireRange the unit closes in to a random 30-50% of FireRange
-                // from the target, e.g. 3-5 units for range 10. Below 1x it keeps the target and
-                // walks nowhere; beyond 2x it drops the target.
+                // Between the firing band (0.4x FireRange) and 2x FireRange the unit closes in to
+                // a random 30-50% of FireRange from the target, e.g. 3-5 units for range 10;
+                // beyond 2x it drops the target.
                 Vector3 posOffset = (curTarget.Location - Location);
                 float limitRange = CurrWeapon.FireRange * 2.0f;
                 float distance = posOffset.Size2D();
 
-                if (CurrWeapon.FireRange <= distance && distance <= limitRange)
+                if (CurrWeapon.FireRange * 0.4f <= distance && distance <= limitRange)
                 {
 					// If Target is out the weapon range, then find 
                     // relative position within the weapon range, 

@@ -288,7 +288,7 @@ public class ACharacter : ATargetable
                 bestWeapon = AllEquipWeapon[0];
             }
             // 切换
-            SwitchWeapon(bestWeapon, true);
+            SwitchWeapon(bestWeapon, isImmediately);
             
             if (isImmediately)
             {
@@ -388,7 +388,7 @@ public class ACharacter : ATargetable
         if (0 <= AllEquipWeapon.IndexOf(thisWeapon))
         {
             // Switching away first means CurrWeapon never points at a weapon that has left the
-            // list; if it is the only weapon it is selected again.
+            // list; if it is the only weapon nothing is held afterwards.
             if (thisWeapon == CurrWeapon)
             {
                 // 切换
@@ -397,6 +397,11 @@ public class ACharacter : ATargetable
                 changeWeapon();
             }
             AllEquipWeapon.Remove(thisWeapon);
+            if (thisWeapon == CurrWeapon)
+            {
+                putdownWeapon(thisWeapon);
+                CurrWeapon = null;
+            }
 
             if (OnNotify_RemoveWeapon != null)
             {

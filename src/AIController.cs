@@ -672,13 +672,17 @@
 		protected void doAgent_KillAll(GameObject thisKiller) {
 			// do kill all units
 			int totCount = tacticalTeam.TeamAgents.Count;
-			// Relies on each kill removing the agent from TeamAgents; the index stays at 0.
+			// Each kill removes the agent from TeamAgents; an entry that is dead already or no agent
+			// is removed here, so the index stays at 0.
 			while (0 < tacticalTeam.TeamAgents.Count) {
 				TacticalAgent tAgent = tacticalTeam.TeamAgents[0];
 				AAgent aAgent = tAgent.Instigator as AAgent;
 
 				if (null != aAgent && aAgent.IsAlive) {
 					aAgent.TakeDamage(10000, thisKiller, Vector3.zero, Vector3.zero);
+				}
+				else {
+					tacticalTeam.RemoveAgent(tAgent.CachedTransform);
 				}
 			}
 		} // do kill all unit

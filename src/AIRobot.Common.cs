@@ -215,7 +215,7 @@ public class AIRobot : AIPlayer
         {
             // The tour is a rotating queue: the head is moved to the back, so barracks are visited
             // in a repeating loop.
-            Transform trans = aiNoticed[0];
+            Transform trans = (0 < aiNoticed.Count) ? aiNoticed[0] : null;
             if(null != trans)
             {
                 aiNoticed.RemoveAt(0);
@@ -333,13 +333,13 @@ public class AIRobot : AIPlayer
         Transform retVal = null;
 
         // Barracks farther than 100000 units are never chosen. A distance of exactly 0 is skipped,
-        // so the barrack being measured from is excluded.
+        // so the barrack being measured from is excluded, and so are barracks already on the tour.
         float nearest = 100000;
         foreach (Waypos_Barrack eachT in allBarracks)
         {
             float distance = (eachT.transform.position - pos).Size2D();
             if (0 < distance && distance < nearest && 
-                !eachT.transform.Equals(igTrans))
+                !eachT.transform.Equals(igTrans) && !aiNoticed.Contains(eachT.transform))
             {
                 nearest = distance;
                 retVal = eachT.transform;

@@ -8,8 +8,9 @@ public class AST_Machine : AST_Marine {
         int baseH = base.getMaxHealth();
 
         if(null != ReasearchComp) {
-            baseH += ReasearchComp.SoldierHPUP;
-            baseH += ReasearchComp.MachineUpHP;
+            // AST_Marine has added the soldier and marine bonuses; the machine's own replaces the
+            // marine's.
+            baseH += ReasearchComp.MachineUpHP - ReasearchComp.MarineUpHP;
         }
         return baseH;
     }

@@ -51,8 +51,8 @@ public class AST_PowerBase : ASoldier {
         doAimUnlock();
 
         if(null != powerBar) {
-            // The handler is added on every respawn without being removed, so it accumulates
-            // across respawns.
+            // Removed first, so each respawn leaves the bar subscribed once.
+            OnNotify_PowerUpdate -= powerBar.UpdateValue;
             OnNotify_PowerUpdate += powerBar.UpdateValue;
             powerBar.SetMaxValue(MaxPower);
             powerBar.SetValue(currPower);

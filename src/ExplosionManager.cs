@@ -43,7 +43,7 @@ public class ExplosionManager : MonoSingleton<ExplosionManager>
             for (int i = 0; i < nSumExplode; i++)
             {
                 Vector3 curPos = allExplodePos[i];
-                if (Vector3Extensions.SizeSquared2D(curPos - pos) <= MaxConstraintRadius)
+                if (Vector3Extensions.SizeSquared2D(curPos - pos) <= MaxConstraintRadius * MaxConstraintRadius)
                 {
                     return;
                 }

@@ -17,7 +17,8 @@ public class FactoryProjectiles : MonoSingleton<FactoryProjectiles>
 
     public GameObject CreateProjectile(GameObject ProjectileClass, Vector3 vPos, Quaternion vRot)
     {
-        GameObject thisProj = thisPool.Spawn(ProjectileClass, vPos, vRot).gameObject;
+        Transform spawned = thisPool.Spawn(ProjectileClass, vPos, vRot);
+        GameObject thisProj = (null != spawned) ? spawned.gameObject : null;
 
         if (null != thisProj)
         {
@@ -35,7 +36,8 @@ public class FactoryProjectiles : MonoSingleton<FactoryProjectiles>
 
     public GameObject CreateExplosion(GameObject ProjectExplosion, Vector3 vPos, Quaternion vRot)
     {
-        GameObject thisExplode = thisPool.Spawn(ProjectExplosion, vPos, vRot).gameObject;
+        Transform spawned = thisPool.Spawn(ProjectExplosion, vPos, vRot);
+        GameObject thisExplode = (null != spawned) ? spawned.gameObject : null;
         if (null != thisExplode)
         {
             thisExplode.SetActive(true);
@@ -46,7 +48,8 @@ public class FactoryProjectiles : MonoSingleton<FactoryProjectiles>
 
     public GameObject CreateHitFX(GameObject ProjectileClass, Vector3 vPos, Quaternion vRot)
     {
-        GameObject thisProj = thisPool.Spawn(ProjectileClass, vPos, vRot).gameObject;
+        Transform spawned = thisPool.Spawn(ProjectileClass, vPos, vRot);
+        GameObject thisProj = (null != spawned) ? spawned.gameObject : null;
         if (null != thisProj)
         {
             thisProj.SetActive(true);

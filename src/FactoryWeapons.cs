@@ -43,7 +43,8 @@ public class FactoryWeapons : MonoSingleton<FactoryWeapons>
         // IDs past the end become the last weapon, unlike the pawn factory, which wraps them.
         WeapID = Mathf.Min(WeapID, AllWeaponClass.Length - 1);
 
-        GameObject thisWeap = thisPool.Spawn(AllWeaponClass[WeapID], Vector3.zero, Quaternion.identity).gameObject;
+        Transform spawned = thisPool.Spawn(AllWeaponClass[WeapID], Vector3.zero, Quaternion.identity);
+        GameObject thisWeap = (null != spawned) ? spawned.gameObject : null;
         
         if (null != thisWeap)
         {

@@ -226,9 +226,9 @@ public class Projectile : MonoBehaviour {
 		moveComp.MaxBounceCount = 0;
 		moveComp.InitializeComponent(SpawnedDir.normalized, MoveComponent.MaxBoundDistance * 0.5f);
 
-		// Registers the instigator's collider on this parent shot, not on the spawned copy.
+		// The copy ignores the instigator's collider, as the parent shot does.
 		if (null != Instigator)
-			ProcessIgnoreCollisions(Instigator.GetComponent<Collider>());
+			projComp.ProcessIgnoreCollisions(Instigator.GetComponent<Collider>());
 	}
 
 	#region hurt

@@ -38,6 +38,7 @@ public class Trigger_DetectTargetable : MonoBehaviour
     {
         if (null != thisTarget)
         {
+            thisTarget.OnNotify_TargetDied -= new ATargetable.ENotify_TargetEvent(onNotifyAgentDied);
             Owner.TeamGroup.RemoveTarget(thisTarget);
         }
     }

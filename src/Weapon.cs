@@ -126,6 +126,7 @@ public class Weapon : MonoEnhance{
 	/// </summary>
 	public bool TryPutdown()				{	
 		postPutdown();								
+		eState = EWEAPON_STATE.PuttingDown;
 		this.gameObject.SetActive( false );						
 		this.isPendingFire	= false;
 		this.StopAllCoroutines();

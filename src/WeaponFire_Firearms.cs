@@ -67,7 +67,7 @@ public class WeaponFire_Firearms : WeaponFireComponent {
 	/// Editor preview of pellet directions; spread is random, so lines jitter each redraw.
 	/// </summary>
 	public void OnDrawGizmos(){
-		if( IsPelletFire ){
+		if( IsPelletFire && null != ActiveMuzzles ){
 			for( int i = 0; ActiveMuzzles.Count > i; i ++ )
 			{
 				int muzzleIter	= ActiveMuzzles[i];
@@ -75,7 +75,7 @@ public class WeaponFire_Firearms : WeaponFireComponent {
 				// draw pellet offsets
 				foreach( Vector3 currOffset in PelletOffset )
 				{
-					Vector3 BaseAim = GetAdjustedAim( muzzleIter, currOffset );
+					Vector3 BaseAim = GetAdjustedAim( muzzleIter, currOffset * PelletSpreadMultiplier );
 					Vector3 aimEnd	= StartTrace + (BaseAim.normalized * MaxFireRange);
 					Gizmos.DrawLine( StartTrace, aimEnd );
 				}

@@ -149,16 +149,15 @@ public class WeaponRecoilAndEffectComponent : WeaponComponent
     }
 
     /// <summary>
-    /// The flash uses renderer slots 0 to N-1, where N is the active muzzle count, so N must not
-    /// exceed MuzzleCount.
+    /// Each active muzzle flashes its own renderer.
     /// </summary>
     public void PlayMuzzleFlashEffect(float MuzzleLightDuration = 0.2f)
     {
         int numMuzzles = FireComponent.ActiveMuzzles.Count;
         for (int Index = 0; Index < numMuzzles; Index++)
         {
-            int Slot = FireComponent.ActiveMuzzles[0];
-            SpriteRenderer sr = MuzzleFlashs[Index];
+            int Slot = FireComponent.ActiveMuzzles[Index];
+            SpriteRenderer sr = MuzzleFlashs[Slot];
             if (null != sr)
             {
                 this.StartCoroutine(doDelayAction(MuzzleLightDuration, () =>

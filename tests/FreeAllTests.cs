@@ -96,6 +96,17 @@ public class FreeAllCombatTests : Harness
         Assert.True(burnt, "no flame hurt the camp");
         NoErrors();
     }
+
+    [Fact]
+    public void AFoeInsideFireRangeButOutsideTheFiringBandIsChasedAndShot()
+    {
+        Play(Scenes.FreeAll);
+        AAgent foe = Units(Camp).First(u => u.GetType() == typeof(AST_Marine));
+        foreach (AAgent u in Units(Camp).Where(u => u != foe).Concat(Units(Player).Where(u => !u.IsHero))) u.TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Player.ForceToPosition(foe.Location + new Vector3(2.8f, 0f, 0f));
+        Assert.True(RunUntil(5f, () => foe.Health < foe.MaxHealth), "two rifles 0.7 ranges apart stood without firing");
+        NoErrors();
+    }
 }
 
 public class FreeAllRoundTests : Harness

@@ -144,6 +144,19 @@ public class RuleTests : Harness
     }
 
     [Fact]
+    public void AMachinesHealthResearchReplacesTheMarinesAndAddsToTheSoldiers()
+    {
+        Play(Scenes.FreeAll);
+        ReasearchComponent r = Player.ReasearchComp;
+        r.ModifyReasearch(EREASEARCH_UPGRADE.SOLDIER_HPUP);
+        r.ModifyReasearch(EREASEARCH_UPGRADE.MARINE_HP);
+        r.ModifyReasearch(EREASEARCH_UPGRADE.MACHINE_HP);
+        Player.AddSoldier(Prefabs.MACHINE);
+        Assert.True(0 < r.MarineUpHP);
+        Assert.Equal(150 + r.SoldierHPUP + r.MachineUpHP, Units(Player).OfType<AST_Machine>().Single().MaxHealth);
+    }
+
+    [Fact]
     public void TdGivesEachWaveItsFormationByWaveNumber()
     {
         Play(Scenes.TD);
