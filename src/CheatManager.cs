@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CheatManager : MonoSingleton<CheatManager>
 {
-    public void FixedUpdate()
+    public void Update()
     {
         // Pressing key 1 gives the local player five upgrade levels.
         if (Input.GetKeyDown(KeyCode.Alpha1))

@@ -22,8 +22,8 @@ public class DataTable : Singleton<DataTable>
         using (StreamReader sr = new StreamReader(stream))
         {
             string allTxt = sr.ReadToEnd();
-            // Each line of the text asset becomes one name.
-            aList = allTxt.Split(new string[] { System.Environment.NewLine }, StringSplitOptions.None);
+            // Each non-empty line of the text asset becomes one name, whatever its line endings.
+            aList = allTxt.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         sAllName = aList;
@@ -47,7 +47,7 @@ public class DataTable : Singleton<DataTable>
             // With 5 names starting at 3, the names come out as 3, 4, 0, 1, 2.
             if (-1 == sIndexName)
             {
-                sIndexName = UnityEngine.Random.Range(0, nMax-1);
+                sIndexName = UnityEngine.Random.Range(0, nMax);
             }
             sIndexName %= nMax;
             return sAllName[sIndexName++];

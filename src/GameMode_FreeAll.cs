@@ -100,8 +100,12 @@ public class GameMode_FreeAll : GameMode
         //重置计数
         this.currTeamID = 2; //TeamID 1 = Player, so start at 2
         //check AI table
-        this.RegenAIQueues = new List<AIController>();
-        this.RegenNeutralQueues = new List<AINeutral>();
+        // Made once; a replay keeps the bots already waiting to respawn.
+        if (null == this.RegenAIQueues)
+        {
+            this.RegenAIQueues = new List<AIController>();
+            this.RegenNeutralQueues = new List<AINeutral>();
+        }
     }
 
     public override void OverGame()

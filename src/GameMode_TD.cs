@@ -103,7 +103,8 @@ public class GameMode_TD : GameMode
 
     protected override void doKickPlayer(AIController aiCtrl)
     {
-        aiCtrl.Despawned();
+        if (null != aiCtrl)
+            aiCtrl.Despawned();
 
         if ((null != aiCtrl) && (aiCtrl.IsLocalControll))
         {

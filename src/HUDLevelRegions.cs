@@ -21,16 +21,14 @@ public class HUDLevelRegions : MonoBehaviour {
 		currUpgradeComp.OnNotify_ExpersChanged+=OnNotify_ExpersChanged;
 		currUpgradeComp.OnNotify_LevelUpdate+=OnNotify_LevelUpdate;
 		// Pushes the current values at once instead of waiting for the first event.
-		OnNotify_ExpersChanged(currPlayer, currUpgradeComp.CurrentExper, 0);
+		OnNotify_ExpersChanged(currPlayer, currUpgradeComp.CurrentExper, currUpgradeComp.NeedExper);
 		OnNotify_LevelUpdate(currPlayer, currUpgradeComp.CurrentLevel);
 	}
 
-	/// <summary>
-	/// Event subscriptions are kept; the handlers do nothing afterwards because they check
-	/// currPlayer.
-	/// </summary>
 	public void UnbindPlayer() {
 		if (null!=currPlayer) {
+			currUpgradeComp.OnNotify_ExpersChanged-=OnNotify_ExpersChanged;
+			currUpgradeComp.OnNotify_LevelUpdate-=OnNotify_LevelUpdate;
 			currPlayer=null;
 		}
 	}

@@ -54,6 +54,7 @@ public class HUDResearchRegions : MonoEnhance {
 			currModifier=null;
 			currPlayer=null;
 			UpgradeCount=0;
+			currUpgradeComp.OnNotify_UpgradeLevel-=OnNotify_UpgradeLevel;
 			currUpgradeComp=null;
 			currReasearchComp=null;
 		}

@@ -19,6 +19,7 @@ public class HUDScoreRegion : MonoBehaviour {
 
 	public void UnbindPlayer() {
 		if (null!=currPlayer) {
+			currScoreComp.OnNotify_ScoreChanged-=OnNotify_ScoreChanged;
 			currPlayer=null;
 			currScoreComp=null;
 		}

@@ -42,9 +42,10 @@ public class ReasearchComponent : MonoEnhance
     public AController Controller { get; private set; }
     /// <summary>
     /// Rolls a fresh integer in 0..99 on every read, so reading this property twice can give
-    /// different answers. With the slot at 60, about 60 of the 100 outcomes succeed.
+    /// different answers. The higher of the 30% and 60% researches applies: with 60, about 60 of
+    /// the 100 outcomes succeed.
     /// </summary>
-    public bool CanBecomeFirebat { get { return Random.Range(0, 100) < allCachedValue[(int)EREASEARCH_UPGRADE.FIREBAT_CHANCE60]; } }
+    public bool CanBecomeFirebat { get { return Random.Range(0, 100) < Mathf.Max(allCachedValue[(int)EREASEARCH_UPGRADE.FIREBAT_CHANCE], allCachedValue[(int)EREASEARCH_UPGRADE.FIREBAT_CHANCE60]); } }
 
     public void AttachTo(AController thisCtl)
     {

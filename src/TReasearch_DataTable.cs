@@ -47,9 +47,8 @@ public class TReasearch_DataTable : Singleton<TReasearch_DataTable>
             sr.ReadLine();
 
             string file = sr.ReadToEnd();
-            // Rows are split on the platform newline, so a file saved with other line endings
-            // leaves stray carriage returns or arrives as one row.
-            arrayText = file.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            // Rows are split on either line ending, so the file reads the same on every platform.
+            arrayText = file.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
         }
 
         // Each row must hold at least 11 comma-separated columns; fewer throws

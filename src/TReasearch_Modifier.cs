@@ -98,9 +98,10 @@ public class TReasearch_Modifier
     public void ApplyShuffle(int Level)
     {
         // Looks for the row just below the first table Level above the player's. With levels
-        // 1,5,10 and player level 7, i=2 stops and row 1 (level 5) is used.
+        // 1,5,10 and player level 7, i=2 stops and row 1 (level 5) is used; from level 10 on, the
+        // last row.
         int ntable = Singleton<TReasearch_DataTable>.Instance.PercentsTable.Count;
-        int ncjubge = ntable;
+        int ncjubge = ntable - 1;
         for (int i = 0; i < ntable; ++i)
         {
             if (Level < Singleton<TReasearch_DataTable>.Instance.PercentsTable[i].Level)
@@ -110,9 +111,7 @@ public class TReasearch_Modifier
             }
         }
 
-        // If no row exceeds the player's level, ncjubge stays at ntable and the previous
-        // AllPercents is kept.
-        if (ncjubge < ntable)
+        if (0 <= ncjubge)
         {
             AllPercents.Clear();
             AllPercents.AddRange(Singleton<TReasearch_DataTable>.Instance.PercentsTable[ncjubge].Percents);
@@ -121,7 +120,7 @@ public class TReasearch_Modifier
         // 机率升级
         if (3 < AllPercents.Count)
         {
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < 3 && 0 < AllPercents.Count; ++i)
             {
                 // 洗牌
                 MathUtility.RandomShuffle(ref AllPercents);

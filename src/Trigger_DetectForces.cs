@@ -310,6 +310,8 @@ public class Trigger_DetectForces : MonoEnhance
             Influence1.value += 0.05f;
             yield return new WaitForSeconds(0.11f);
         }
+        Influence0.value = 1f;
+        InfluenceImage0.color = tCR;
 
         TeamID = CurrTeamID;
         CurrState = ESTATE.OCCUPIED;

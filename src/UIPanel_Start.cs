@@ -42,9 +42,8 @@ public class UIPanel_Start : MonoBehaviour
         // Resets time scale in case a paused game scene left it at zero.
         Time.timeScale = 1f;
     }
-    public void FixedUpdate()
+    public void Update()
     {
-        // Polled in FixedUpdate, so a key press between physics steps can be missed.
         if (Application.platform == RuntimePlatform.Android
             && Input.GetKeyDown(KeyCode.Escape))
         {
@@ -56,9 +55,8 @@ public class UIPanel_Start : MonoBehaviour
     // Use this for initialization
     public void Start()
     {
-        // The saved index is not range-checked, so a shorter MapElems after an update would make
-        // the view indexing throw.
-        CurrIdx = (PlayerPrefs.HasKey("MapLastID")) ? PlayerPrefs.GetInt("MapLastID") : 0;
+        // A saved index past a shorter MapElems, e.g. after an update, falls back to the last map.
+        CurrIdx = Mathf.Min((PlayerPrefs.HasKey("MapLastID")) ? PlayerPrefs.GetInt("MapLastID") : 0, MapElems.Length - 1);
         string tval = PlayerPrefs.GetString("PreviousName");
         if (0 < tval.Length)
         {

@@ -16,7 +16,7 @@ public static class Vector3Extensions
     /// Copy the values from another vector
     /// </summary>
     /// <param name="V">The vector to copy from</param>
-    public static void CopyFrom(this Vector3 lhs, Vector3 V)
+    public static void CopyFrom(this ref Vector3 lhs, Vector3 V)
     {
         lhs.x = V.x;
         lhs.y = V.y;

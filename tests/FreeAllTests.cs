@@ -25,6 +25,7 @@ public class FreeAllTests : Harness
         Assert.True(new Vector2(cam.x - center.x, cam.z - center.z).magnitude < 0.5f);
         Assert.Equal("0", Text("HUDScore", "Score"));
         Assert.Equal("LV: 1", Text("HUDLevel", "Level"));
+        Assert.Equal(0f, GameObject.Find("Exper").GetComponent<Slider>().value);
         Assert.Equal("5 / 15", Text("HUDLevel", "Troops"));
         Assert.True(Object.FindObjectsOfType<AIRobot>().Length >= 4);
         NoErrors();
@@ -220,6 +221,8 @@ public class FreeAllRoundTests : Harness
     {
         Play(Scenes.FreeAll);
         Units(Robot).First(u => !u.IsHero).TakeDamage(10000, Hero(Player).gameObject, Vector3.zero, Vector3.zero);
+        AIRobot fallen = Robot;
+        Hero(fallen).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
         Player.ScoreComp.AddScore(6490);
         Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
         Run(1f);
@@ -240,6 +243,7 @@ public class FreeAllRoundTests : Harness
         Assert.False(Shown("PanelOver"));
         Assert.Equal(5, Player.TeamAgentCount);
         Assert.Equal("0", Text("HUDScore", "Score"));
+        Assert.True(RunUntil(6f, () => 0 < fallen.TeamAgentCount), "a robot that fell before the replay never came back");
 
         Hero(Player).TakeDamage(10000, null, Vector3.zero, Vector3.zero);
         Run(1f);
@@ -262,6 +266,12 @@ public class FreeAllMapTests : Harness
         SpawnPoint home = Object.FindObjectsOfType<SpawnPoint>().OrderBy(sp => (sp.GetSpawnPos() - Player.Location).Size2D()).First();
         Assert.True(RunUntil(4f, () => 1 == home.TeamID));
         Assert.True(RunUntil(1f, () => ShowScreen().Contains("spawn point " + home.name + " at " + home.transform.position + ": team 1")));
+        AAgent intruder = Hero(Object.FindObjectsOfType<AIRobot>().First(r => 0 < r.TeamAgentCount));
+        intruder.Location = Hero(Player).Location;
+        Run(0.5f);
+        intruder.TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Run(3f);
+        Assert.Equal(Player.TeamColor, home.GetComponentInChildren<Trigger_DetectForces>().GetComponentInChildren<Image>(true).color);
 
         List<Vector3> zones = Object.FindObjectsOfType<ABarrack>().Select(b => b.transform.position).ToList();
         zones.Add(Object.FindObjectOfType<AStream>().transform.position);

@@ -157,6 +157,15 @@ public class RuleTests : Harness
     }
 
     [Fact]
+    public void TheFirebatChanceResearchTurnsSomeRecruitsIntoFirebats()
+    {
+        Play(Scenes.FreeAll);
+        Player.ReasearchComp.ModifyReasearch(EREASEARCH_UPGRADE.FIREBAT_CHANCE);
+        for (int i = 0; i < 10; ++i) Player.RecruitSoldier(Player.Location, 0);
+        Assert.Contains(Units(Player), u => u is AST_Firebat);
+    }
+
+    [Fact]
     public void TdGivesEachWaveItsFormationByWaveNumber()
     {
         Play(Scenes.TD);
