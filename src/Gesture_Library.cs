@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 
@@ -82,9 +83,9 @@ public class Gesture_Library : Singleton<Gesture_Library>
                 {
                     string[] single_values = pairs[j].Split(_separator2);
                     var point = new Vector2();
-                    // Parsed with the current culture, matching how AddGesture writes the numbers.
-                    point.x = (float)Convert.ToDouble(single_values[0]);
-                    point.y = (float)Convert.ToDouble(single_values[1]);
+                    // Parsed with the invariant culture, matching how AddGesture writes the numbers.
+                    point.x = (float)Convert.ToDouble(single_values[0], CultureInfo.InvariantCulture);
+                    point.y = (float)Convert.ToDouble(single_values[1], CultureInfo.InvariantCulture);
                     elem.Points.Add(point);
                 }
             }
@@ -120,9 +121,10 @@ public class Gesture_Library : Singleton<Gesture_Library>
             {
                 var ValueText = string.Empty;
                 newData += elems[i].ID.ToString() + _separator + elems[i].Name + _separator;
-                foreach (Vector2 e in elems[i].Points)
+                // A row loaded with an empty point field has no points to write.
+                foreach (Vector2 e in elems[i].Points ?? new List<Vector2>())
                 {
-                    ValueText += string.Empty + e.x + _separator2 + e.y + _separator1;
+                    ValueText += e.x.ToString(CultureInfo.InvariantCulture) + _separator2 + e.y.ToString(CultureInfo.InvariantCulture) + _separator1;
                 }
 
                 if (0 < ValueText.Length)

@@ -109,7 +109,7 @@ public class Gesture_Touch : MonoBehaviour
             // Taps off the floor try to collect a bubble. Floor taps move the squad.
             if (FloorObject != gesture.pickedObject)
             {
-                DroppedPickup_Bubble a = gesture.pickedObject.GetComponent<DroppedPickup_Bubble>();
+                DroppedPickup_Bubble a = (null != gesture.pickedObject) ? gesture.pickedObject.GetComponent<DroppedPickup_Bubble>() : null;
                 if (null != a && !a.HasHidden)
                 {
                     MonoSingleton<GameManager>.Instance.thisPlayer.CaptureSoldier(a);

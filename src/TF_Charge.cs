@@ -40,9 +40,9 @@ public class TF_Charge : TacticalFormation {
 	protected override void OnTacticalGroup_RemoveAgent(TacticalAgent aAgent, int index) {
 		// remove formation position
 		if (-1 < index) {
-			// Positions are removed by index without reshuffling, so later agents keep their old
-			// slot offsets.
-			offset.RemoveAt(index);
+			// The last slot is removed, so the slots stay the first Count of the pattern and each
+			// later agent moves up one; a joining agent then gets a free slot.
+			offset.RemoveAt(offset.Count - 1);
 		}
 	}
 }

@@ -72,9 +72,9 @@ public class TF_Circle : TF_Functions {
 			elems[i].key = key;
 			elems[i].theta = (2f * Mathf.PI) / _agNums;
 			float radiusUnit = Mathf.Max(0.6f, agNumsPerThisRating * 0.06f);
-			// Highest rating forms ring 0 at radius 0; each lower rating sits further out, at
-			// least 0.6 per ring.
-			elems[i].radius = i * radiusUnit;
+			// Highest rating forms ring 0 at radius 0; each lower rating sits further out than the
+			// ring inside it, by at least 0.6.
+			elems[i].radius = (0 == i) ? 0f : elems[i - 1].radius + radiusUnit;
 		}
 	}
 }

@@ -142,14 +142,18 @@ public class TF_Gesture : TF_Functions {
 				}
 
 				// 2. if PERPOINT DIST BIGGER than REST DIST;
-				//    ADD ONE POINT & PERPOINT - REST
+				//    ADD A POINT EACH REST ALONG THE PIECE & PERPOINT - LEFTOVER
 				if (restDistance < dist) {
 					// Offsets are stored relative to the first drawn point.
-					Vector3 huaPoint = newPos[j] + restDistance * oldPoint.normalized;
-					destinationOffset.Add(huaPoint - firstPoint + offsetPos);
-					dist -= restDistance;
-					restDistance = preVectDistance - dist;
-					++ findCounter;
+					Vector3 huaPoint = newPos[j - 1];
+					while (restDistance < dist) {
+						huaPoint += restDistance * oldPoint.normalized;
+						destinationOffset.Add(huaPoint - firstPoint + offsetPos);
+						dist -= restDistance;
+						restDistance = preVectDistance;
+						++ findCounter;
+					}
+					restDistance -= dist;
 					continue;
 				}
 
@@ -201,9 +205,11 @@ public class TF_Gesture : TF_Functions {
 		if (destinationOffset.Count == 0) {
 			int agentsCount = _tacticalGroup.TeamAgents.Count;
 			if (0 < agentsCount) {
+				// Built in slot order, since slot i is filled by agent agentRearrange[i].
+				CheckDirty();
 				Vector3 worldCenter = _tacticalGroup.TeamAgents[0].Location;
 				for (int i = 0; i < agentsCount; ++ i) {
-					destinationOffset.Add(_tacticalGroup.TeamAgents[i].Location - worldCenter);
+					destinationOffset.Add(_tacticalGroup.TeamAgents[agentRearrange[i]].Location - worldCenter);
 				}
 			}
 		}

@@ -37,7 +37,8 @@ public class TF_Leapfrog : TacticalFormation {
 	protected override void OnTacticalGroup_RemoveAgent(TacticalAgent aAgent, int index) {
 		// remove formation position
 		if (-1 < index) {
-			destinationOffset.RemoveAt(index);
+			// The last slot goes, as in TF_Charge, so a joining agent gets a free slot.
+			destinationOffset.RemoveAt(destinationOffset.Count - 1);
 		}
 	}
 }

@@ -145,12 +145,17 @@ public class TF_Segment : TF_Functions
 				}
 				else if(segmentLen > remain_len_segment)
 				{
-					segmentLen -= remain_len_segment;
-					Vector3 middlePos = (newPos[i-1] + (remain_len_segment * diffPos.normalized));
-					destinationOffset.Add(middlePos - fullStart + offsetPos);
+					Vector3 middlePos = newPos[i-1];
+					while(segmentLen > remain_len_segment)
+					{
+						segmentLen -= remain_len_segment;
+						middlePos += remain_len_segment * diffPos.normalized;
+						destinationOffset.Add(middlePos - fullStart + offsetPos);
 
-					remain_len_segment = dist_between_agents - segmentLen;
-					++numPos;
+						remain_len_segment = dist_between_agents;
+						++numPos;
+					}
+					remain_len_segment -= segmentLen;
 				}
 				else 
 				{

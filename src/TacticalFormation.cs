@@ -29,10 +29,9 @@ public abstract class TacticalFormation
 
 		this._tacticalGroup = aiGroup;
 
-		if(null != this._tacticalGroup)
+		if(null != this._tacticalGroup && oldGroup != aiGroup)
 		{
-			// Subscribes again on every call, even for the same group, so the handlers can be
-			// attached twice.
+			// Subscribes only for a new group, so the handlers are attached once.
 			this._tacticalGroup.OnNotify_AddAgent += OnTacticalGroup_AddAgent;
 			this._tacticalGroup.OnNotify_RemoveAgent += OnTacticalGroup_RemoveAgent;
 

@@ -92,6 +92,10 @@ public class TacticalGroup
 		// The event gets the index the agent had before it was removed.
 		if(-1 < removePos && null != this.OnNotify_RemoveAgent)
 			this.OnNotify_RemoveAgent(removeOne, removePos);
+
+		// A removed leader is replaced by the best-rated agent left.
+		if(null != removeOne && removeOne == this._teamLeader)
+			this.CalcTeamLeader();
 	}
 
 	public void RemoveAllAgent()
@@ -371,11 +375,14 @@ public class TacticalGroup
         ATargetable thisTarget = null;
         if(0 < this._teamAllNoticeds.Count)
         {
-            // A living current target is kept by this check, yet the line after still overwrites
-            // it with null.
+            // A living current target is kept; otherwise the nearest one is searched.
             if(false == tacticalAgent.HasAttackGoal || false == tacticalAgent.AttackTarget.IsAlive)
             {
                 findNearestTarget(tacticalAgent, ref thisTarget);
+            }
+            else
+            {
+                thisTarget = tacticalAgent.AttackTarget;
             }
         }
 

@@ -59,6 +59,9 @@ public class FreeAllTests : Harness
         Vector3 from = c + new Vector3(-3f, 0f, 1f), to = c + new Vector3(3f, 0f, 1.5f);
         Drag(from, Vector3.Lerp(from, to, 0.5f), to);
         Assert.Equal(EFORMATION.GESTURE, Player.FormationComp.tfCurrent);
+        List<Vector3> slots = (List<Vector3>)typeof(TF_Gesture).GetField("destinationOffset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Player.FormationComp.tacticalFormation);
+        for (int k = 0; k < slots.Count; ++k)
+            Assert.True(Mathf.Abs(slots[k].Size2D() - k * (to - from).Size2D() / (slots.Count - 1)) < 0.01f, "slot " + k + " at " + slots[k].Size2D() + " along the stroke");
         Run(6f);
         Vector3 d = (to - from).normalized;
         List<float> along = new List<float>();

@@ -42,8 +42,11 @@ public class RuleTests : Harness
     [Fact]
     public void EveryLibraryShapeIsRecognisedAtAnySizeAndPlaceAndAStraightStrokeIsNot()
     {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
         Gesture_Library lib = new Gesture_Library();
         lib.LoadLibrary();
+        System.Globalization.CultureInfo.CurrentCulture = culture;
         Assert.Equal(12, lib.Library.Count);
         string[] rows = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "GesturesLibrary.txt")).Skip(1).ToArray();
         foreach (string row in rows)
