@@ -32,6 +32,13 @@ public class RuleTests : Harness
                     Assert.True((slots[a] - slots[b]).Size2D() > 0.2f, f + " puts " + a + " and " + b + " on one spot");
             }
         }
+        Player.SetFormation(EFORMATION.LEAPFROG, false);
+        Units(Player)[2].TakeDamage(10000, null, Vector3.zero, Vector3.zero);
+        Player.AddSoldier(Prefabs.MARINE);
+        Player.ForceToPosition(dest);
+        List<Vector3> after = Units(Player).Select(u => u.Location).ToList();
+        Assert.All(after, p => Assert.Single(after, q => (q - p).Size2D() < 0.2f));
+
         Player.SetFormation(EFORMATION.NORMAL, false);
         Player.ForceToPosition(dest);
         TacticalGroup g = Player.TeamGroup;
