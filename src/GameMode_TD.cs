@@ -104,7 +104,9 @@ public class GameMode_TD : GameMode
     protected override void doKickPlayer(AIController aiCtrl)
     {
         if (null != aiCtrl)
+        {
             aiCtrl.Despawned();
+        }
 
         if ((null != aiCtrl) && (aiCtrl.IsLocalControll))
         {

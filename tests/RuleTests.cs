@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -49,11 +50,11 @@ public class RuleTests : Harness
     [Fact]
     public void EveryLibraryShapeIsRecognisedAtAnySizeAndPlaceAndAStraightStrokeIsNot()
     {
-        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         Gesture_Library lib = new Gesture_Library();
         lib.LoadLibrary();
-        System.Globalization.CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(12, lib.Library.Count);
         string[] rows = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "GesturesLibrary.txt")).Skip(1).ToArray();
         foreach (string row in rows)
